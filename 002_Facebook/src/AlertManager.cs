@@ -37,8 +37,8 @@ public class AlertManager : MonoBehaviour {
 			&& abortGamePanel != null
 			&& abortOkPanel != null) {
 			switch (alert1) {
-			case (int) _Enums.AlertType.ABORT_RESET_GAME: 
-			case (int) _Enums.AlertType.ABORT_GAME: 
+			case (int) _Enums.AlertType.ABORT_GAME_FOR_MAP: 
+			case (int) _Enums.AlertType.ABORT_GAME_FOR_HOME: 
 				mainPanel1.SetActive (false);
 				mainPanel2.SetActive (true);
 				msgPanel.SetActive (false);
@@ -85,7 +85,7 @@ public class AlertManager : MonoBehaviour {
 				abortGamePanel.SetActive (false);
 				abortOkPanel.SetActive (false);
 				break;
-			case (int) _Enums.AlertType.GENERIC: 
+			case (int) _Enums.AlertType.SNAIL_DISABLED: 
 				mainPanel1.SetActive (true);
 				mainPanel2.SetActive (false);
 				snailPanel.SetActive (false);
@@ -99,7 +99,7 @@ public class AlertManager : MonoBehaviour {
 				skipPanel.SetActive (false);
 				skipOkPanel.SetActive (false);
 				break;
-			case (int) _Enums.AlertType.SHIELD: 
+			case (int) _Enums.AlertType.SHIELD_ENABLED: 
 				mainPanel1.SetActive (true);
 				mainPanel2.SetActive (false);
 				snailPanel.SetActive (false);
@@ -143,10 +143,10 @@ public class AlertManager : MonoBehaviour {
 	public void onAbortGameOk() {
 		Singleton<GameManager>.Instance.playButtonClick ();
 		switch (alert1) {
-		case (int) _Enums.AlertType.ABORT_GAME: // cancel and return to main menu
+		case (int) _Enums.AlertType.ABORT_GAME_FOR_HOME: // cancel and return to main menu
 			util.loadMainMenu ();
 			break;
-		case (int) _Enums.AlertType.ABORT_RESET_GAME:
+		case (int) _Enums.AlertType.ABORT_GAME_FOR_MAP:
 			Time.timeScale = 1;
 			util.loadLevelMap ();
 			Singleton<GameManager>.Instance.detachLevelPanel ();
