@@ -22,7 +22,7 @@ public class BootTests
         EngineHost.Run(0.2f);
         Assert.NotNull(game.menuBackMusic);
         Assert.True(Social.localUser.authenticated);
-        Assert.Empty(EngineHost.Errors);
+        Host.NoErrors();
     }
 
     [Fact]
@@ -37,7 +37,7 @@ public class BootTests
         Assert.Equal(0f, title.position.y, 3);
         Assert.True(game.menuBackMusic.GetComponent<AudioSource>().isPlaying);
         Assert.False(game.menuPause);
-        Assert.Empty(EngineHost.Errors);
+        Host.NoErrors();
     }
 
     [Fact]

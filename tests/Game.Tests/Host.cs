@@ -136,6 +136,8 @@ static class Host
         canvas.AddComponent<CallAppiraterU>();
     }
 
+    public static void NoErrors() => Xunit.Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+
     public static bool Logged(string text) => EngineHost.Log.Any(line => line.Contains(text));
 
     public static int CountLogged(string text) => EngineHost.Log.Count(line => line.Contains(text));
