@@ -8,7 +8,7 @@ public class BootTests
     [Fact]
     public void FirstLaunchBootsTheGameAndGoesToTheMonsterLoader()
     {
-        GameManager game = Host.Boot(launched: false);
+        GameManager game = Host.Boot(launched: false, seconds: 1f);
 
         Assert.Equal(new[] { "MAIN", "MONSTERLOADERSCENE" }, EngineHost.ScenesLoaded);
         Assert.True(game.storeInitialized);
@@ -28,7 +28,7 @@ public class BootTests
     [Fact]
     public void LaterLaunchShowsTheTitleAndResumesTheMenuMusic()
     {
-        GameManager game = Host.Boot();
+        GameManager game = Host.Boot(seconds: 1f);
 
         Assert.Equal(new[] { "MAIN" }, EngineHost.ScenesLoaded);
         Transform title = Host.MainCanvas.transform.Find("Title");
@@ -55,7 +55,6 @@ public class BootTests
         EngineHost.Run(0.1f);
 
         Host.Restart();
-        EngineHost.Run(1.5f);
         game = GameManager.Instance;
 
         Assert.Equal(7, game.selectedLevel);

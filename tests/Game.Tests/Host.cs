@@ -17,26 +17,27 @@ static class Host
     public static GameObject MainCanvas { get; private set; }
 
     // A fresh start on empty saved data; launched: "launch" saved as 0, so MAIN takes the title path.
-    public static GameManager Boot(bool launched = true, Action<string> beforeBoot = null)
+    // Runs until GameManager has read the saved data again (2 s after its start).
+    public static GameManager Boot(bool launched = true, Action<string> beforeBoot = null, float seconds = 2.1f)
     {
         SaveFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Restart(() =>
         {
             if (launched) PlayerPrefs.SetInt("launch", 0);
             beforeBoot?.Invoke(SaveFolder);
-        });
+        }, seconds);
         return GameManager.Instance;
     }
 
     // The game started again on the same saved data.
-    public static void Restart(Action beforeBoot = null)
+    public static void Restart(Action beforeBoot = null, float seconds = 2.1f)
     {
         foreach (FieldInfo f in typeof(StoreEvents).GetFields()) f.SetValue(null, null);
         EngineHost.Reset("MAIN", SaveFolder);
         SceneManager.sceneLoaded += (scene, mode) => CreateRoots(scene.name);
         beforeBoot?.Invoke();
         MainCanvas = MainScene.Create();
-        EngineHost.Run(1f);
+        EngineHost.Run(seconds);
     }
 
     static void CreateRoots(string scene)
@@ -57,7 +58,7 @@ static class Host
     public static T Child<T>(GameObject parent, string name) where T : Component => Child(parent, name).AddComponent<T>();
 
     public static T Find<T>(string name) where T : Component =>
-        UnityEngine.Object.FindSceneObjectsOfType(typeof(T)).Cast<T>().First(c => c.name.StartsWith(name));
+        UnityEngine.Object.FindSceneObjectsOfType(typeof(T)).Cast<T>().FirstOrDefault(c => c.name.StartsWith(name));
 
     public static void PlayScene()
     {

@@ -80,7 +80,7 @@ public class PlayTests
     public void DuringTheLaunchAFailedLevelIsPlayedAgain()
     {
         GameManager game = Host.Boot(launched: false);
-        EngineHost.Run(9f);
+        EngineHost.Run(6.5f);
         Assert.Equal(1, game.selectedLevel);
         Host.Find<PlayTutorial0>("Canvas_Level_0").panelTouched();
         EngineHost.Run(1f);
