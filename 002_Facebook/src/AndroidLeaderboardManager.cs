@@ -74,7 +74,7 @@ public class AndroidLeaderboardManager : Singleton <AndroidLeaderboardManager> {
 				// Each id maps to one fixed slot. The first four ids map to stars75ListAchVerify
 				// indices 0 to 3, the next four to worldCompleteAchVerify, then five to
 				// happyBubbleMonstersCountAchVerify, and one each to the spiky and magic slots.
-				if(achievements[i].id == "CgkIxLT6tf4PEAIQBA"){
+				if(achievements[i].id == "ACHIEVEMENT_ID_WORLD1_STARS"){
                    
                     if (achievements[i].completed != true) {
 
@@ -84,7 +84,7 @@ public class AndroidLeaderboardManager : Singleton <AndroidLeaderboardManager> {
                     stars75[0] = true;
                     continue;
 				}
-				else if (achievements[i].id == "CgkIxLT6tf4PEAIQBg"){
+				else if (achievements[i].id == "ACHIEVEMENT_ID_WORLD2_STARS"){
                     
 
                         if (achievements[i].completed != true)
@@ -99,7 +99,7 @@ public class AndroidLeaderboardManager : Singleton <AndroidLeaderboardManager> {
                         continue;
 
 				}
-				else if (achievements[i].id == "CgkIxLT6tf4PEAIQCA"){
+				else if (achievements[i].id == "ACHIEVEMENT_ID_WORLD3_STARS"){
                     
 
                         if (achievements[i].completed != true)
@@ -114,7 +114,7 @@ public class AndroidLeaderboardManager : Singleton <AndroidLeaderboardManager> {
                         continue;
 
                     }
-				else if (achievements[i].id == "CgkIxLT6tf4PEAIQCg"){
+				else if (achievements[i].id == "ACHIEVEMENT_ID_WORLD4_STARS"){
                     
 
                         if (achievements[i].completed != true)
@@ -130,7 +130,7 @@ public class AndroidLeaderboardManager : Singleton <AndroidLeaderboardManager> {
 
                     }
 
-			 	else if(achievements[i].id == "CgkIxLT6tf4PEAIQAw"){
+			 	else if(achievements[i].id == "ACHIEVEMENT_ID_WORLD1_COMPLETE"){
                     
 
                     if (achievements[i].completed != true)
@@ -142,7 +142,7 @@ public class AndroidLeaderboardManager : Singleton <AndroidLeaderboardManager> {
                     worldComplete[0] = true;
                     continue;
                 }
-			 	else if(achievements[i].id == "CgkIxLT6tf4PEAIQBQ"){
+			 	else if(achievements[i].id == "ACHIEVEMENT_ID_WORLD2_COMPLETE"){
                     
 
                     if (achievements[i].completed != true)
@@ -154,7 +154,7 @@ public class AndroidLeaderboardManager : Singleton <AndroidLeaderboardManager> {
                     worldComplete[1] = true;
                     continue;
                 }
-				  else if (achievements[i].id == "CgkIxLT6tf4PEAIQBw" ){
+				  else if (achievements[i].id == "ACHIEVEMENT_ID_WORLD3_COMPLETE" ){
 				  
 
 				  	if(achievements[i].completed != true){
@@ -166,7 +166,7 @@ public class AndroidLeaderboardManager : Singleton <AndroidLeaderboardManager> {
 				  	continue;
 
 				  }
-				  else if (achievements[i].id == "CgkIxLT6tf4PEAIQCQ"){
+				  else if (achievements[i].id == "ACHIEVEMENT_ID_WORLD4_COMPLETE"){
 
 				  	if(achievements[i].completed != true){
 
@@ -178,7 +178,7 @@ public class AndroidLeaderboardManager : Singleton <AndroidLeaderboardManager> {
 
 				  }
 
-				  else if(achievements[i].id == "CgkIxLT6tf4PEAIQCw"){
+				  else if(achievements[i].id == "ACHIEVEMENT_ID_HAPPY_25"){
 				  	
 				  	if(achievements[i].completed != true){
 
@@ -189,7 +189,7 @@ public class AndroidLeaderboardManager : Singleton <AndroidLeaderboardManager> {
 				  	continue;
 
 				  }
-				  else if(achievements[i].id == "CgkIxLT6tf4PEAIQDA" ){
+				  else if(achievements[i].id == "ACHIEVEMENT_ID_HAPPY_50" ){
 				  	
 				  	if(achievements[i].completed != true){
 
@@ -200,7 +200,7 @@ public class AndroidLeaderboardManager : Singleton <AndroidLeaderboardManager> {
 				  	continue;
 
 				  }
-				  else if(achievements[i].id == "CgkIxLT6tf4PEAIQDQ"){
+				  else if(achievements[i].id == "ACHIEVEMENT_ID_HAPPY_100"){
 				  	
 				  	if(achievements[i].completed != true){
 
@@ -211,7 +211,7 @@ public class AndroidLeaderboardManager : Singleton <AndroidLeaderboardManager> {
 				  	continue;
 
 				  }
-				  else if(achievements[i].id == "CgkIxLT6tf4PEAIQDg"){
+				  else if(achievements[i].id == "ACHIEVEMENT_ID_HAPPY_200"){
 
 
                      
@@ -225,7 +225,7 @@ public class AndroidLeaderboardManager : Singleton <AndroidLeaderboardManager> {
 				  	continue;
 
 				  }
-				  else if(achievements[i].id == "CgkIxLT6tf4PEAIQDw"){
+				  else if(achievements[i].id == "ACHIEVEMENT_ID_HAPPY_300"){
 				  	
 
 				  	if(achievements[i].completed != true){
@@ -238,7 +238,7 @@ public class AndroidLeaderboardManager : Singleton <AndroidLeaderboardManager> {
 
 				  }
 
-				  else if(achievements[i].id == "CgkIxLT6tf4PEAIQAQ"){
+				  else if(achievements[i].id == "ACHIEVEMENT_ID_SPIKY_BEATEN"){
 				  	
 
 				  	if(achievements[i].completed != true){
@@ -252,7 +252,7 @@ public class AndroidLeaderboardManager : Singleton <AndroidLeaderboardManager> {
 
 				  }
 
-                  else if(achievements[i].id == "CgkIxLT6tf4PEAIQAg"){
+                  else if(achievements[i].id == "ACHIEVEMENT_ID_HAPPY_MAGIC"){
 				  	
 
 				  	if(achievements[i].completed != true){

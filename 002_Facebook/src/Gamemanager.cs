@@ -570,9 +570,7 @@ public class GameManager : Singleton<GameManager> {
 				string lworldCompleteAchId = getWorldCompleteAchievementId(i);
 				
 				try{
-					// lLevelToSchool is passed here, not the loop index i, so every world in this
-					// loop reports with the same index.
-					Singleton<AndroidLeaderboardManager>.Instance.reportAchievementProgressWorldComplete(lworldCompleteAchId, 100.0, lLevelToSchool);
+					Singleton<AndroidLeaderboardManager>.Instance.reportAchievementProgressWorldComplete(lworldCompleteAchId, 100.0, i);
 				}catch (Exception e){
 				
 				}
