@@ -122,6 +122,7 @@ static class Host
         var canvas = new GameObject("ShopCanvas");
         canvas.AddComponent<Canvas>();
         Child<PurchasePanelManager>(canvas, "ShopPanel");
+        new GameObject("Economy").AddComponent<EconomyModel>();
     }
 
     public static void SettingsScene()
