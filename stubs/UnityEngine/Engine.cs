@@ -342,6 +342,7 @@ namespace UnityEngine
         {
             Engine.Reset();
             Time.Reset();
+            Random.Reset();
             SceneManager.Reset(firstScene);
             Social.Reset();
             Application.persistentDataPath = dataPath;

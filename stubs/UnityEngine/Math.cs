@@ -212,5 +212,8 @@ namespace UnityEngine
         public static int Range(int min, int max) => max <= min ? min : generator.Next(min, max);
 
         public static float value => (float)generator.NextDouble();
+
+        // The same sequence after each host reset, so runs repeat.
+        internal static void Reset() => generator = new System.Random(0);
     }
 }
