@@ -9,14 +9,14 @@ public class RTBAssets : IStoreAssets {
 
 	public const string COINS_ITEM_ID = "jhulo_coins";
 
-	public static VirtualCurrency COINS = new VirtualCurrency ("Coins", "Jhulo coins", COINS_ITEM_ID);
+	public static VirtualCurrency COINS = new VirtualCurrency ("Coins", COINS_ITEM_ID);
 
-	public static VirtualGood SNAILS = new SingleUseVG ("Snail", "Halves the monsters' speed", "snails", new PurchaseWithVirtualItem (COINS_ITEM_ID, 40));
-	public static VirtualGood BOOSTERS = new SingleUseVG ("Shield", "Shields a monster", "boosters", new PurchaseWithVirtualItem (COINS_ITEM_ID, 40));
-	public static VirtualGood SKIPS = new SingleUseVG ("Skip", "Skips a level", "skips", new PurchaseWithVirtualItem (COINS_ITEM_ID, 100));
-	public static VirtualGood LIVES = new SingleUseVG ("Life", "One more life", "lives", new PurchaseWithVirtualItem (COINS_ITEM_ID, 25));
+	public static VirtualGood SNAILS = new SingleUseVG ("Snail", "snails", new PurchaseWithVirtualItem (COINS_ITEM_ID, 40));
+	public static VirtualGood BOOSTERS = new SingleUseVG ("Shield", "boosters", new PurchaseWithVirtualItem (COINS_ITEM_ID, 40));
+	public static VirtualGood SKIPS = new SingleUseVG ("Skip", "skips", new PurchaseWithVirtualItem (COINS_ITEM_ID, 100));
+	public static VirtualGood LIVES = new SingleUseVG ("Life", "lives", new PurchaseWithVirtualItem (COINS_ITEM_ID, 25));
 
-	public static VirtualGood NO_ADS = new LifetimeVG ("No Ads", "Removes the ads", "no_ads", new PurchaseWithMarket ("com.sybedor.sylalin.no_ads", 1.99));
+	public static VirtualGood NO_ADS = new LifetimeVG ("No Ads", "no_ads", new PurchaseWithMarket ("com.sybedor.sylalin.no_ads", 1.99));
 
 	private static readonly int[] powerUpPackSizes = { 3, 5, 10 };
 	private static readonly int[] snailPackPrices = { 100, 150, 250 };
@@ -46,8 +46,8 @@ public class RTBAssets : IStoreAssets {
 		var packs = new VirtualCurrencyPack[coinPackSizes.Length];
 		for (int i = 0; i < packs.Length; i++) {
 			string id = "com.sybedor.sylalin.currency_pack_" + coinPackSizes[i];
-			packs[i] = new VirtualCurrencyPack (coinPackSizes[i] + " coins", "A pack of " + coinPackSizes[i] + " coins", id,
-				coinPackSizes[i], COINS_ITEM_ID, new PurchaseWithMarket (id, coinPackPrices[i]));
+			packs[i] = new VirtualCurrencyPack (coinPackSizes[i] + " coins", id, coinPackSizes[i], COINS_ITEM_ID,
+				new PurchaseWithMarket (id, coinPackPrices[i]));
 		}
 		return packs;
 	}
@@ -55,7 +55,7 @@ public class RTBAssets : IStoreAssets {
 	// Packs are named "<size>_<good>_pack", as PurchasePanelManager names them.
 	private static void addPacks (System.Collections.Generic.List<VirtualGood> goods, VirtualGood good, int[] sizes, int[] prices) {
 		for (int i = 0; i < sizes.Length; i++) {
-			goods.Add (new SingleUsePackVG (good.ItemId, sizes[i], "A pack of " + sizes[i] + " " + good.Name, "",
+			goods.Add (new SingleUsePackVG (good.ItemId, sizes[i], "A pack of " + sizes[i] + " " + good.Name,
 				sizes[i] + "_" + good.ItemId + "_pack", new PurchaseWithVirtualItem (COINS_ITEM_ID, prices[i])));
 		}
 	}

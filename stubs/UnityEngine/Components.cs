@@ -2,7 +2,6 @@
 // Text, Button, InputField, Canvas), media (AudioSource, AudioClip, ParticleSystem, Animator,
 // renderers, Sprite, Texture2D), Camera and colliders. No renderer, physics or sound output.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -21,12 +20,13 @@ namespace UnityEngine
         public float pitch { get; set; } = 1f;
         public bool mute { get; set; }
         public bool isPlaying { get; private set; }
-        internal int oneShots;
 
         public void Play() => isPlaying = true;
         public void Pause() => isPlaying = false;
         public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip clip, float volumeScale) => oneShots++;
+
+        // A one-shot plays over the source's own clip and leaves its state as it is.
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
     public sealed class AudioClip : Object { }
@@ -37,18 +37,17 @@ namespace UnityEngine
 
     public sealed class ParticleSystem : Component
     {
-        internal bool playing, paused;
+        public bool isPlaying { get; private set; }
 
-        public void Play() { playing = true; paused = false; }
-        public void Pause() { playing = false; paused = true; }
-        public void Stop() { playing = false; paused = false; }
+        public void Play() => isPlaying = true;
+        public void Pause() => isPlaying = false;
+        public void Stop() => isPlaying = false;
     }
 
+    // No animation runs here: parameters set by the game change nothing else.
     public sealed class Animator : Behaviour
     {
-        internal readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-
-        public void SetBool(string name, bool value) => bools[name] = value;
+        public void SetBool(string name, bool value) { }
     }
 
     public struct Bounds

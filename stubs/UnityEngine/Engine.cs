@@ -272,7 +272,7 @@ namespace UnityEngine
 
         public static void LogError(object message) => EngineHost.Write("Error", message);
 
-        public static void LogException(Exception exception)
+        internal static void LogException(Exception exception)
         {
             EngineHost.Write("Error", exception.GetType().Name + ": " + exception.Message);
             Console.Error.WriteLine(exception);
@@ -290,7 +290,7 @@ namespace UnityEngine
         // The game is an Android game, so the stand-in player reports Android.
         public static RuntimePlatform platform => RuntimePlatform.Android;
 
-        public static string persistentDataPath { get; internal set; } = "save";
+        internal static string persistentDataPath = "save";
     }
 
     public static class Screen

@@ -233,9 +233,7 @@ namespace UnityEngine
         public static void print(object message) => Debug.Log(message);
     }
 
-    public class YieldInstruction { }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         [NonSerialized] internal MonoBehaviour owner;
         [NonSerialized] internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -245,7 +243,7 @@ namespace UnityEngine
         [NonSerialized] internal bool done;
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 

@@ -56,8 +56,6 @@ namespace UnityEngine.SceneManagement
             return new Scene();
         }
 
-        public static Scene GetActiveScene() => new Scene { data = activeScene };
-
         // A scene that is not loaded yet cannot be made active: the answer is false.
         public static bool SetActiveScene(Scene scene)
         {

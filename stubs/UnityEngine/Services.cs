@@ -109,7 +109,6 @@ namespace UnityEngine.SocialPlatforms
     public interface IAchievement
     {
         string id { get; }
-        double percentCompleted { get; }
         bool completed { get; }
     }
 
@@ -130,7 +129,7 @@ namespace UnityEngine.SocialPlatforms
         sealed class Achievement : IAchievement
         {
             public string id { get; set; }
-            public double percentCompleted { get; set; }
+            internal double percentCompleted;
             public bool completed => percentCompleted >= 100.0;
         }
 

@@ -17,7 +17,6 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
 
         public Vector3 localPosition { get { return localPositionValue; } set { localPositionValue = value; } }
-        public Quaternion localRotation { get { return localRotationValue; } set { localRotationValue = value; } }
         public Vector3 localScale { get { return localScaleValue; } set { localScaleValue = value; } }
 
         public Vector3 position
@@ -92,8 +91,6 @@ namespace UnityEngine
         }
 
         internal Transform Root() => parentTransform == null ? this : parentTransform.Root();
-
-        public int childCount => children.Count;
 
         public Transform GetChild(int index) => children[index];
 

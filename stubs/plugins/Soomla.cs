@@ -66,12 +66,11 @@ namespace Soomla.Store
 {
 	public abstract class VirtualItem
 	{
-		public readonly string Name, Description, ItemId;
+		public readonly string Name, ItemId;
 
-		protected VirtualItem(string name, string description, string itemId)
+		protected VirtualItem(string name, string itemId)
 		{
 			Name = name;
-			Description = description;
 			ItemId = itemId;
 		}
 
@@ -80,15 +79,14 @@ namespace Soomla.Store
 
 	public class VirtualCurrency : VirtualItem
 	{
-		public VirtualCurrency(string name, string description, string itemId) : base(name, description, itemId) { }
+		public VirtualCurrency(string name, string itemId) : base(name, itemId) { }
 	}
 
 	public abstract class PurchasableVirtualItem : VirtualItem
 	{
 		public readonly PurchaseType PurchaseType;
 
-		protected PurchasableVirtualItem(string name, string description, string itemId, PurchaseType purchaseType)
-			: base(name, description, itemId)
+		protected PurchasableVirtualItem(string name, string itemId, PurchaseType purchaseType) : base(name, itemId)
 		{
 			PurchaseType = purchaseType;
 		}
@@ -99,8 +97,8 @@ namespace Soomla.Store
 		public readonly int CurrencyAmount;
 		public readonly string CurrencyItemId;
 
-		public VirtualCurrencyPack(string name, string description, string itemId, int currencyAmount, string currencyItemId,
-			PurchaseType purchaseType) : base(name, description, itemId, purchaseType)
+		public VirtualCurrencyPack(string name, string itemId, int currencyAmount, string currencyItemId, PurchaseType purchaseType)
+			: base(name, itemId, purchaseType)
 		{
 			CurrencyAmount = currencyAmount;
 			CurrencyItemId = currencyItemId;
@@ -109,15 +107,13 @@ namespace Soomla.Store
 
 	public abstract class VirtualGood : PurchasableVirtualItem
 	{
-		protected VirtualGood(string name, string description, string itemId, PurchaseType purchaseType)
-			: base(name, description, itemId, purchaseType) { }
+		protected VirtualGood(string name, string itemId, PurchaseType purchaseType) : base(name, itemId, purchaseType) { }
 	}
 
 	// A good used up one at a time.
 	public class SingleUseVG : VirtualGood
 	{
-		public SingleUseVG(string name, string description, string itemId, PurchaseType purchaseType)
-			: base(name, description, itemId, purchaseType) { }
+		public SingleUseVG(string name, string itemId, PurchaseType purchaseType) : base(name, itemId, purchaseType) { }
 	}
 
 	// A pack that gives an amount of a single-use good.
@@ -126,8 +122,8 @@ namespace Soomla.Store
 		public readonly string GoodItemId;
 		public readonly int GoodAmount;
 
-		public SingleUsePackVG(string goodItemId, int amount, string name, string description, string itemId, PurchaseType purchaseType)
-			: base(name, description, itemId, purchaseType)
+		public SingleUsePackVG(string goodItemId, int amount, string name, string itemId, PurchaseType purchaseType)
+			: base(name, itemId, purchaseType)
 		{
 			GoodItemId = goodItemId;
 			GoodAmount = amount;
@@ -137,18 +133,17 @@ namespace Soomla.Store
 	// A good owned once and for all.
 	public class LifetimeVG : VirtualGood
 	{
-		public LifetimeVG(string name, string description, string itemId, PurchaseType purchaseType)
-			: base(name, description, itemId, purchaseType) { }
+		public LifetimeVG(string name, string itemId, PurchaseType purchaseType) : base(name, itemId, purchaseType) { }
 	}
 
 	public abstract class EquippableVG : LifetimeVG
 	{
-		protected EquippableVG() : base(null, null, null, null) { }
+		protected EquippableVG() : base(null, null, null) { }
 	}
 
 	public abstract class UpgradeVG : LifetimeVG
 	{
-		protected UpgradeVG() : base(null, null, null, null) { }
+		protected UpgradeVG() : base(null, null, null) { }
 	}
 
 	public abstract class PurchaseType { }
@@ -327,7 +322,8 @@ namespace Soomla.Store
 		{
 			bool paid = payNext;
 			payNext = false;
-			Debug.Log("Billing: " + item.ItemId + (paid ? " paid" : " not paid, purchase cancelled"));
+			MarketItem product = ((PurchaseWithMarket)item.PurchaseType).MarketItem;
+			Debug.Log("Billing: " + product.ProductId + (paid ? " paid" : " not paid, purchase cancelled"));
 			return paid;
 		}
 	}

@@ -138,6 +138,7 @@ public class PlayTests
         Assert.Equal(3, game.gStars[9]);
         Assert.Equal(3, game.worldStars[0]);
         Assert.All(game.ppmScript.stars, s => Assert.True(s.transform.GetChild(0).gameObject.activeSelf));
+        Assert.All(game.ppmScript.starParticlesSystems, p => Assert.True(p.isPlaying));
         Assert.Equal(40, StoreInventory.GetItemBalance("jhulo_coins"));
         Assert.True(Host.Logged("ACHIEVEMENT_ID_WORLD1_COMPLETE 40"));
         Host.NoErrors();

@@ -200,8 +200,10 @@ public class ScreenTests
     {
         GameManager game = Play.Level(16, 15);
         Assert.False(game.ppmScript.levelMap.activeSelf);
+        Assert.False(game.ppmScript.activeParticleSystem.isPlaying);
 
         Host.Find<HelpScreenManager>("HelpScreen").panelTouched();
+        Assert.True(game.ppmScript.activeParticleSystem.isPlaying);
 
         Assert.True(game.ppmScript.helpScreenClosed);
         Assert.True(game.ppmScript.snail.activeSelf);

@@ -190,7 +190,7 @@ public class ShopTests
         public VirtualCurrency[] GetCurrencies() => assets.GetCurrencies();
         public VirtualCurrencyPack[] GetCurrencyPacks() => assets.GetCurrencyPacks();
         public VirtualGood[] GetGoods() =>
-            assets.GetGoods().Append(new SingleUseVG("Priced", "", "priced", new PurchaseWithVirtualItem("jhulo_coins", price))).ToArray();
+            assets.GetGoods().Append(new SingleUseVG("Priced", "priced", new PurchaseWithVirtualItem("jhulo_coins", price))).ToArray();
     }
 
     [Theory]
