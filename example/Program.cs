@@ -49,7 +49,6 @@ public static class Program
         float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 3f;
         string saveFolder = args.Length > 1 ? args[1] : "save";
 
-        EngineHost.Echo = true;
         EngineHost.Reset("MAIN", saveFolder);
         MainScene.Create();
         EngineHost.Run(seconds);

@@ -322,24 +322,23 @@ namespace UnityEngine
         static readonly List<string> log = new List<string>();
         static readonly List<string> errors = new List<string>();
 
-        // What Debug wrote, and the errors among it.
+        // What Debug wrote (also to the console), and the errors among it.
         public static IReadOnlyList<string> Log => log;
         public static IReadOnlyList<string> Errors => errors;
-
-        // When set, the log is also written to the console.
-        public static bool Echo { get; set; }
 
         internal static void Write(string kind, object message)
         {
             string line = "[" + Time.time.ToString("F2") + "] " + message;
             log.Add(line);
             if (kind == "Error") errors.Add(line);
-            if (Echo) Console.WriteLine(kind == "Error" ? line.Insert(line.IndexOf(']') + 2, "ERROR ") : line);
+            Console.WriteLine(kind == "Error" ? line.Insert(line.IndexOf(']') + 2, "ERROR ") : line);
         }
 
-        // Starts afresh: no objects, time 0, the first scene loaded and saved data under dataPath.
+        // Starts afresh, as after a restart (what was saved is written first): no objects, time 0,
+        // the first scene loaded and saved data under dataPath.
         public static void Reset(string firstScene, string dataPath)
         {
+            PlayerPrefs.Flush();
             Engine.Reset();
             Time.Reset();
             Random.Reset();
