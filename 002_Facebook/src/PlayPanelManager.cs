@@ -1680,7 +1680,6 @@ public class PlayPanelManager : Singleton<PlayPanelManager>
     public void enableScoreText()
     {
         timeTaken = GameManager.Instance.timeTakenForLevel; //time taken for level
-        scoreUpdateBy = score / timeTaken;
         StartCoroutine(updateScoreDisplay());
     }
 

@@ -5,13 +5,14 @@ using UnityEngine;
 // OnTriggerEnter2D where physics would.
 static class Play
 {
-    public static GameManager Level(int level, int maxLevelAchieved)
+    // Starts the level and waits until its monsters swing (or, with a shorter wait, just after).
+    public static GameManager Level(int level, int maxLevelAchieved, float wait = 2.5f)
     {
         GameManager game = Host.Boot();
         game.maxLevelAchieved = maxLevelAchieved;
         game.setLevel(level);
         game.LoadScene();
-        EngineHost.Run(2.5f);
+        EngineHost.Run(wait);
         return game;
     }
 

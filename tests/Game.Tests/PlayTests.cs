@@ -34,6 +34,20 @@ public class PlayTests
         Host.NoErrors();
     }
 
+    [Fact]
+    public void ALevelWonInUnderASecondStillCountsItsScoreUp()
+    {
+        GameManager game = Play.Level(10, 9, wait: 1.3f);
+
+        Play.TapAll();
+        EngineHost.Run(5.5f);
+
+        Assert.Equal(0, game.timeTakenForLevel);
+        Assert.Equal(game.newLevelScore.ToString(), game.ppmScript.scoreText.text);
+        Assert.Equal("0:0", game.ppmScript.timeText.text);
+        Host.NoErrors();
+    }
+
     [Theory]
     [InlineData(1)]
     [InlineData(2)]
