@@ -5,10 +5,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {

@@ -71,8 +71,6 @@ namespace UnityEngine
         [NonSerialized] internal Scene.Data scene;
         [NonSerialized] string tagName = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, false) { }
 
         internal GameObject(string name, bool template)

@@ -13,6 +13,15 @@ using UnityEngine.UI;
 // the roots of each scene that the game loads, with just what the code reads.
 static class Host
 {
+    // Saved data of this run's tests; the previous run's is removed.
+    static readonly string SaveRoot = Clean(Path.Combine(Path.GetTempPath(), "game-tests"));
+
+    static string Clean(string folder)
+    {
+        if (Directory.Exists(folder)) Directory.Delete(folder, true);
+        return folder;
+    }
+
     public static string SaveFolder { get; private set; }
     public static GameObject MainCanvas { get; private set; }
 
@@ -20,7 +29,7 @@ static class Host
     // Runs until GameManager has read the saved data again (2 s after its start).
     public static GameManager Boot(bool launched = true, Action<string> beforeBoot = null, float seconds = 2.1f)
     {
-        SaveFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        SaveFolder = Path.Combine(SaveRoot, Guid.NewGuid().ToString("N"));
         Restart(() =>
         {
             if (launched) PlayerPrefs.SetInt("launch", 0);
