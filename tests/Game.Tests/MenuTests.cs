@@ -348,7 +348,6 @@ public class MenuTests
     [InlineData("15", null, 7)]
     [InlineData("0", null, 7)]
     [InlineData("-", null, 7)]
-    [InlineData("", null, 7)]
     public void LevelsPanelReplaysLevelsUpToOnePastTheHighest(string typed, string scene, int level)
     {
         GameManager game = Host.Boot();

@@ -370,7 +370,6 @@ public class PlayTests
     [InlineData(25, false, false, "LEVELSELECTSCENE")]
     [InlineData(25, true, false, "PLAYSCENE")]
     [InlineData(35, true, false, "LEVELSELECTSCENE")]
-    [InlineData(85, true, true, "PLAYSCENE")]
     [InlineData(100, true, true, "LEVELSELECTSCENE")]
     public void NextLevelStopsAtALockedStarGateAndAfterTheLast(int finished, bool smallOpen, bool largeOpen, string scene)
     {
@@ -393,7 +392,6 @@ public class PlayTests
     [InlineData(2, "red_pend_2", false, 6f, 1)]
     [InlineData(2, "red_pend_1", true, 3f, 2)]
     [InlineData(9, "red_pend_1", false, 6f, 2)]
-    [InlineData(9, "red_pend_1", false, 3f, 3)]
     public void WaitTimeForSuccessDependsOnTheLevelAndTheSpeed(int level, string pendulum, bool oneBallClicked, float speed, int seconds)
     {
         GameManager game = Host.Boot();

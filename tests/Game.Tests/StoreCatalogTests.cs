@@ -1,25 +1,22 @@
+using System.Linq;
 using Soomla.Store;
 using Xunit;
 
 // RTBAssets as the store sees it once SoomlaStore is initialised with it.
 public class StoreCatalogTests
 {
-    [Theory]
-    [InlineData(200, "1.99")]
-    [InlineData(1000, "2.99")]
-    [InlineData(2000, "4.99")]
-    [InlineData(5000, "6.99")]
-    [InlineData(20000, "20.99")]
-    [InlineData(50000, "30.99")]
-    public void CoinPacksAreSoldThroughTheMarketAtTheirPrice(int coins, string price)
+    [Fact]
+    public void CoinPacksAreSoldThroughTheMarketAtTheirPrices()
     {
         SoomlaStore.Initialize(new RTBAssets());
-        string id = "com.sybedor.sylalin.currency_pack_" + coins;
-        var pack = (VirtualCurrencyPack)StoreInfo.GetItemByItemId(id);
+        int[] coins = { 200, 1000, 2000, 5000, 20000, 50000 };
 
-        Assert.Equal(coins, pack.CurrencyAmount);
-        Assert.Equal("jhulo_coins", pack.CurrencyItemId);
-        Assert.Equal(price, new PurchasePanelManager().getPriceForItem(id));
+        string[] prices = coins.Select(c => new PurchasePanelManager().getPriceForItem("com.sybedor.sylalin.currency_pack_" + c)).ToArray();
+        var packs = coins.Select(c => (VirtualCurrencyPack)StoreInfo.GetItemByItemId("com.sybedor.sylalin.currency_pack_" + c)).ToArray();
+
+        Assert.Equal(new[] { "1.99", "2.99", "4.99", "6.99", "20.99", "30.99" }, prices);
+        Assert.Equal(coins, packs.Select(p => p.CurrencyAmount));
+        Assert.All(packs, p => Assert.Equal("jhulo_coins", p.CurrencyItemId));
     }
 
     [Fact]
