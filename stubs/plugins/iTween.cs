@@ -21,7 +21,6 @@ public class iTween : MonoBehaviour
 	bool running, loop, prepared;
 	Vector3 from, to;
 	Color fromColor, toColor;
-	static readonly System.Random shake = new System.Random();
 
 	public static Hashtable Hash(params object[] args)
 	{
@@ -179,7 +178,7 @@ public class iTween : MonoBehaviour
 		}
 	}
 
-	static float Jitter(float range) => (float)(shake.NextDouble() * 2.0 - 1.0) * range;
+	static float Jitter(float range) => UnityEngine.Random.Range(-range, range);
 
 	void Write(Vector3 v)
 	{
