@@ -38,15 +38,16 @@ static class Play
         b.SendMessage("OnTriggerEnter2D", a.GetComponent<Collider2D>());
     }
 
-    // Taps each monster and has it meet its star point, so the level ends with all three stars.
-    public static void TapAllThroughTheirStars()
+    // Taps each monster in turn; the first ones meet their star point, so the level ends with
+    // that many stars.
+    public static void TapAllThroughTheirStars(int stars = 3)
     {
-        StarManager stars = Host.Find<StarManager>("StarPoints_Panel");
-        GameObject[] points = { stars.starpoint1, stars.starpoint2, stars.starpoint3 };
+        StarManager manager = Host.Find<StarManager>("StarPoints_Panel");
+        GameObject[] points = { manager.starpoint1, manager.starpoint2, manager.starpoint3 };
         for (int i = 0; i < 3; i++)
         {
             Tap(Balls[i]);
-            points[i].SendMessage("OnTriggerEnter2D", Balls[i].GetComponent<Collider2D>());
+            if (i < stars) points[i].SendMessage("OnTriggerEnter2D", Balls[i].GetComponent<Collider2D>());
             EngineHost.Run(0.1f);
         }
     }

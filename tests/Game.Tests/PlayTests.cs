@@ -417,14 +417,7 @@ public class PlayTests
         GameManager game = Play.Level(level, level - 1);
         game.gStars[level - 1] = oldStars;
         game.gScores[level - 1] = oldStars > 0 ? 100 : 0;
-        StarManager points = Host.Find<StarManager>("StarPoints_Panel");
-        GameObject[] starPoints = { points.starpoint1, points.starpoint2, points.starpoint3 };
-        for (int i = 0; i < 3; i++)
-        {
-            Play.Tap(Play.Balls[i]);
-            if (i < stars) starPoints[i].SendMessage("OnTriggerEnter2D", Play.Balls[i].GetComponent<Collider2D>());
-            EngineHost.Run(0.1f);
-        }
+        Play.TapAllThroughTheirStars(stars);
         EngineHost.Run(5f);
 
         Transform rewards = game.ppmScript.rewardsPanel.transform;
