@@ -31,7 +31,7 @@ public class BootTests
         GameManager game = Host.Boot(seconds: 1f);
 
         Assert.Equal(new[] { "MAIN" }, EngineHost.ScenesLoaded);
-        Transform title = Host.MainCanvas.transform.Find("Title");
+        Transform title = SceneRoots.MainCanvas.transform.Find("Title");
         Assert.InRange(title.position.y, 1f, 649f);
         EngineHost.Run(0.6f);
         Assert.Equal(0f, title.position.y, 3);

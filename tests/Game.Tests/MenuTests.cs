@@ -53,21 +53,21 @@ public class MenuTests
     public void MainMenuButtonsGoToTheirScenes()
     {
         GameManager game = Host.Boot();
-        LoadOnClick menu = Host.MainCanvas.GetComponent<LoadOnClick>();
+        LoadOnClick menu = SceneRoots.MainCanvas.GetComponent<LoadOnClick>();
 
         menu.showSettings();
         menu.showShoppingPanel();
         menu.achievementsPressed();
         EngineHost.Run(0.05f);
         Assert.Equal(new[] { "MAIN", "SETTINGSSCENE", "SHOPPINGSCENE" }, EngineHost.ScenesLoaded);
-        Assert.True(Host.MainCanvas);
+        Assert.True(SceneRoots.MainCanvas);
         Assert.True(game.showAllShoppingItems);
         Assert.True(Host.Logged("Play Games: achievements screen shown"));
 
         menu.playPressed();
         EngineHost.Run(0.05f);
         Assert.Equal("LEVELSELECTSCENE", EngineHost.ScenesLoaded.Last());
-        Assert.False(Host.MainCanvas);
+        Assert.False(SceneRoots.MainCanvas);
         Host.NoErrors();
     }
 
@@ -78,7 +78,7 @@ public class MenuTests
         game.maxLevelAchieved = 4;
         game.setLevel(4);
 
-        Host.MainCanvas.GetComponent<LoadOnClick>().skipLevelPressed();
+        SceneRoots.MainCanvas.GetComponent<LoadOnClick>().skipLevelPressed();
         EngineHost.Run(0.05f);
 
         Assert.Equal(5, game.selectedLevel);
@@ -91,9 +91,9 @@ public class MenuTests
         GameManager game = Host.Boot();
         game.setLevel(4);
 
-        Host.MainCanvas.GetComponent<LoadOnClick>().skipLevelPressed();
+        SceneRoots.MainCanvas.GetComponent<LoadOnClick>().skipLevelPressed();
 
-        Assert.Equal(Host.MainCanvas.transform, Host.Find<PurchasePanelManager>("PurchaseSkipLevelPanel1").transform.parent);
+        Assert.Equal(SceneRoots.MainCanvas.transform, Host.Find<PurchasePanelManager>("PurchaseSkipLevelPanel1").transform.parent);
         Assert.Equal(4, game.selectedLevel);
     }
 
@@ -105,7 +105,7 @@ public class MenuTests
     {
         GameManager game = Host.Boot();
         game.setLevel(level);
-        LoadOnClick menu = Host.MainCanvas.GetComponent<LoadOnClick>();
+        LoadOnClick menu = SceneRoots.MainCanvas.GetComponent<LoadOnClick>();
 
         if (next) menu.LoadNextScene();
         else menu.LoadScene();
@@ -119,7 +119,7 @@ public class MenuTests
     public void SettingsToggleSoundAndMusic()
     {
         GameManager game = Host.Boot();
-        Host.MainCanvas.GetComponent<LoadOnClick>().showSettings();
+        SceneRoots.MainCanvas.GetComponent<LoadOnClick>().showSettings();
         EngineHost.Run(0.1f);
         SoundHandler settings = Host.Find<SoundHandler>("SettingsCanvas");
         GameObject soundOff = settings.soundButton.transform.Find("DisableImage").gameObject;
@@ -148,7 +148,7 @@ public class MenuTests
     {
         GameManager game = Host.Boot();
         game.maxLevelAchieved = 17;
-        Host.MainCanvas.GetComponent<LoadOnClick>().showSettings();
+        SceneRoots.MainCanvas.GetComponent<LoadOnClick>().showSettings();
         EngineHost.Run(0.1f);
         var settings = Host.Find<SocialShare>("SettingsCanvas");
 
@@ -336,10 +336,7 @@ public class MenuTests
     static LevelsPanelManager LevelsPanel(GameManager game, int max)
     {
         game.maxLevelAchieved = max;
-        LevelsPanelManager panel = Host.Child<LevelsPanelManager>(Host.MainCanvas, "LevelsPanel");
-        panel.input = Host.Child<InputField>(panel.gameObject, "Input");
-        EngineHost.Run(0.05f);
-        return panel;
+        return SceneRoots.MainCanvas.GetComponentInChildren<LevelsPanelManager>();
     }
 
     [Theory]

@@ -169,7 +169,7 @@ public class PlayTests
             collider.ballController = Play.Balls[0];
             collider.starExplosion = new GameObject("StarExplosion");
             collider.smokeExplosion = new GameObject("SmokeExplosion");
-            collider.effects = new[] { Host.Child<ParticleSystem>(gem, "Sparkles") };
+            collider.effects = new[] { SceneRoots.Child<ParticleSystem>(gem, "Sparkles") };
             return gem;
         }
         GameObject own = Gem(), other = Gem();
@@ -397,7 +397,7 @@ public class PlayTests
         GameManager game = Host.Boot();
         game.setLevel(level);
         game.oneBallClicked = oneBallClicked;
-        BallController ball = Host.Child<BallController>(new GameObject(pendulum), "BallObject");
+        BallController ball = SceneRoots.Child<BallController>(new GameObject(pendulum), "BallObject");
         ball.speed = speed;
 
         Assert.Equal(seconds, ball.waitTimeForSuccess());

@@ -23,10 +23,10 @@ public class ScreenTests
 
     static GameObject Eyes(GameObject ball)
     {
-        GameObject image = ball.transform.Find("ballImg")?.gameObject ?? Host.Child<Image>(ball, "ballImg").gameObject;
-        GameObject eyes = image.transform.Find("eye_white")?.gameObject ?? Host.Child(image, "eye_white");
+        GameObject image = ball.transform.Find("ballImg")?.gameObject ?? SceneRoots.Child<Image>(ball, "ballImg").gameObject;
+        GameObject eyes = image.transform.Find("eye_white")?.gameObject ?? SceneRoots.Child(image, "eye_white");
         eyes.AddComponent<Image>();
-        Host.Child(eyes, "pupil_1");
+        SceneRoots.Child(eyes, "pupil_1");
         return eyes;
     }
 
@@ -34,7 +34,7 @@ public class ScreenTests
     public void FrontPageBallSwingsAndBlinksUntilReleased()
     {
         Host.Boot();
-        GameObject ball = Host.Child(Host.Child(new GameObject("Canvas"), "TitlePanel"), "FrontPageBall");
+        GameObject ball = SceneRoots.Child(SceneRoots.Child(new GameObject("Canvas"), "TitlePanel"), "FrontPageBall");
         GameObject eyes = Eyes(ball);
         FrontPageBall front = ball.AddComponent<FrontPageBall>();
         BlinkingEyes blinking = ball.AddComponent<BlinkingEyes>();
@@ -77,8 +77,8 @@ public class ScreenTests
     {
         Play.Level(10, 9);
         BallController ball = Play.Balls[0];
-        DirectionHighlight arrow = Host.Child<DirectionHighlight>(ball.transform.parent.gameObject, "Arrow");
-        Image arrowImage = Host.Child<Image>(arrow.gameObject, "ArrowImage");
+        DirectionHighlight arrow = SceneRoots.Child<DirectionHighlight>(ball.transform.parent.gameObject, "Arrow");
+        Image arrowImage = SceneRoots.Child<Image>(arrow.gameObject, "ArrowImage");
         arrowImage.color = new Color(1f, 1f, 1f, 0f);
 
         List<float> alphas = Watch(10f, () => arrowImage.color.a);
@@ -98,8 +98,8 @@ public class ScreenTests
         GameObject Fish(string name)
         {
             var fish = new GameObject(name);
-            GameObject bubbles = Host.Child(fish, "bubbles");
-            for (int i = 0; i < 3; i++) Host.Child<Image>(bubbles, "bubble" + i);
+            GameObject bubbles = SceneRoots.Child(fish, "bubbles");
+            for (int i = 0; i < 3; i++) SceneRoots.Child<Image>(bubbles, "bubble" + i);
             fish.AddComponent<FishManager>();
             return fish;
         }
@@ -108,7 +108,7 @@ public class ScreenTests
         swirl.transform.position = new Vector3(10f, 0f, 0f);
         swirl.AddComponent<SwirlScript>();
         var star = new GameObject("Star");
-        GameObject shine = Host.Child(Host.Child(star, "Shine"), "ShineImage");
+        GameObject shine = SceneRoots.Child(SceneRoots.Child(star, "Shine"), "ShineImage");
         shine.AddComponent<StarShineEffect>();
         var rotated = new GameObject("Rotated");
         rotated.AddComponent<SpriteRotate>();
@@ -250,12 +250,12 @@ public class ScreenTests
         var spell = new GameObject("Spell");
         SC_Projectile projectile = spell.AddComponent<SC_Projectile>();
         spell.AddComponent<SC_SpellDuration>().spellDuration = 1.5f;
-        GameObject spinner = Host.Child(spell, "Spinner");
+        GameObject spinner = SceneRoots.Child(spell, "Spinner");
         spinner.AddComponent<SC_Rotation>();
-        GameObject sprite = Host.Child(spell, "Sprite");
+        GameObject sprite = SceneRoots.Child(spell, "Sprite");
         sprite.transform.localPosition = new Vector3(0f, 0f, 5f);
         sprite.AddComponent<SC_Billboard>();
-        SC_Siny siny = Host.Child<SC_Siny>(spell, "Glow");
+        SC_Siny siny = SceneRoots.Child<SC_Siny>(spell, "Glow");
         siny.rate = 2f;
         siny.midScale = 1f;
         siny.ratio = 2f;

@@ -11,7 +11,7 @@ public class ShopTests
     static PurchasePanelManager OpenShop(int coins)
     {
         Host.Boot();
-        Host.MainCanvas.GetComponent<LoadOnClick>().showShoppingPanel();
+        SceneRoots.MainCanvas.GetComponent<LoadOnClick>().showShoppingPanel();
         EngineHost.Run(0.1f);
         StoreInventory.TakeItem("jhulo_coins", StoreInventory.GetItemBalance("jhulo_coins"));
         StoreInventory.GiveItem("jhulo_coins", coins);
@@ -132,14 +132,14 @@ public class ShopTests
     public void FirstLaunchGivesEightyCoinsOnce()
     {
         Host.Boot();
-        Host.MainCanvas.GetComponent<LoadOnClick>().showShoppingPanel();
+        SceneRoots.MainCanvas.GetComponent<LoadOnClick>().showShoppingPanel();
         EngineHost.Run(0.1f);
         Assert.Equal(80, StoreInventory.GetItemBalance("jhulo_coins"));
         StoreInventory.TakeItem("jhulo_coins", 30);
         EngineHost.Run(0.1f);
 
         Host.Restart();
-        Host.MainCanvas.GetComponent<LoadOnClick>().showShoppingPanel();
+        SceneRoots.MainCanvas.GetComponent<LoadOnClick>().showShoppingPanel();
         EngineHost.Run(0.1f);
 
         Assert.Equal(50, StoreInventory.GetItemBalance("jhulo_coins"));
@@ -157,7 +157,7 @@ public class ShopTests
         StoreEvents.OnUnexpectedStoreError(3);
 
         Assert.Equal("Oops! Something went wrong with the AppStore operation. Please try again.", Message("ErrorPanel"));
-        Assert.Equal(Host.MainCanvas.transform, Host.Find<ErrorPanelManager>("ErrorPanel").transform.parent);
+        Assert.Equal(SceneRoots.MainCanvas.transform, Host.Find<ErrorPanelManager>("ErrorPanel").transform.parent);
     }
 
     [Theory]
