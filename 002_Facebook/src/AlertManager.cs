@@ -237,15 +237,15 @@ public class AlertManager : MonoBehaviour {
 
 				StoreInventory.TakeItem ("skips", 1);
 
-				// maxLevelAchieved is raised before the locks are checked. The game then moves to
-				// the level after the skipped one.
+				// maxLevelAchieved is raised before the locks are checked. The skipped level is
+				// scored, then the game moves to the level after it.
 				Singleton<GameManager>.Instance.maxLevelAchieved++;
 				var level = Singleton<GameManager>.Instance.maxLevelAchieved;
 				manageLevelLocks (level);
-				Singleton<GameManager>.Instance.setLevel (++level);
 
 				var score = 0;
 				Singleton<GameManager>.Instance.updateScore (2000, score);
+				Singleton<GameManager>.Instance.setLevel (++level);
 				Singleton<GameManager>.Instance.skipDone = true;
 
 			} else {

@@ -1271,6 +1271,7 @@ public class GameManager : Singleton<GameManager> {
 	public void setMaxLevel(int level){
 		if (Singleton<GameManager>.Instance.maxLevelAchieved < level){
 			Singleton<GameManager>.Instance.maxLevelAchieved = level;
+			Save();
 			// A world-complete check runs only on a newly reached level that already has a star.
 			// On replays it runs only for the last levels of each world: 25, 50, 75 and 100.
 			if (Singleton<GameManager>.Instance.gStars[level-1] > 0 ){

@@ -303,6 +303,41 @@ public class PlayTests
     }
 
     [Fact]
+    public void ASkippedLevelIsScoredAndTheNextLevelsFirstClearGivesItsReward()
+    {
+        GameManager game = Play.Level(5, 4);
+        StoreInventory.GiveItem("skips", 1);
+        game.ppmScript.skipLevel();
+        EngineHost.Run(0.1f);
+        Play.Alert.onSkipYes();
+        EngineHost.Run(2.5f);
+
+        Assert.Equal(2000, game.gScores[4]);
+        Assert.Equal(0, game.gScores[5]);
+        Play.TapAllThroughTheirStars(1);
+        EngineHost.Run(5f);
+
+        Assert.True(game.ppmScript.rewardsPanel.transform.Find("reward_skip").gameObject.activeSelf);
+        Assert.Equal(1, StoreInventory.GetItemBalance("skips"));
+        Assert.Equal(0, StoreInventory.GetItemBalance("jhulo_coins"));
+        Host.NoErrors();
+    }
+
+    [Fact]
+    public void ANewlyReachedLevelIsKeptAcrossARestart()
+    {
+        GameManager game = Play.Level(37, 36);
+        Play.TapAll();
+        EngineHost.Run(3.2f);
+        Assert.True(game.isSuccess);
+
+        Host.Restart();
+
+        Assert.Equal(37, GameManager.Instance.maxLevelAchieved);
+        Host.NoErrors();
+    }
+
+    [Fact]
     public void SkipWithNoneInStockOpensTheShop()
     {
         GameManager game = Play.Level(10, 9);
