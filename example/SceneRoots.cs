@@ -17,7 +17,7 @@ public static class SceneRoots
         Create("MAIN");
     }
 
-    public static void Create(string scene)
+    static void Create(string scene)
     {
         switch (scene)
         {
@@ -51,12 +51,18 @@ public static class SceneRoots
         menu.pupilOne = Child(canvas, "PupilOne");
         menu.pupilTwo = Child(canvas, "PupilTwo");
         menu.playTriangle = Child(canvas, "PlayTriangle");
-        SoundHandler sound = canvas.AddComponent<SoundHandler>();
-        sound.soundButton = Toggle(canvas, "SoundButton");
-        sound.musicButton = Toggle(canvas, "MusicButton");
+        AddSoundHandler(canvas);
         LevelsPanelManager levels = Child<LevelsPanelManager>(canvas, "LevelsPanel");
         levels.input = Child<InputField>(levels.gameObject, "Input");
         return canvas;
+    }
+
+    // SoundHandler with its sound and music buttons.
+    static void AddSoundHandler(GameObject canvas)
+    {
+        SoundHandler sound = canvas.AddComponent<SoundHandler>();
+        sound.soundButton = Toggle(canvas, "SoundButton");
+        sound.musicButton = Toggle(canvas, "MusicButton");
     }
 
     // A button whose "DisableImage" child covers it while its channel is off.
@@ -138,9 +144,7 @@ public static class SceneRoots
     {
         var canvas = new GameObject("SettingsCanvas");
         canvas.AddComponent<Canvas>();
-        SoundHandler sound = canvas.AddComponent<SoundHandler>();
-        sound.soundButton = Toggle(canvas, "SoundButton");
-        sound.musicButton = Toggle(canvas, "MusicButton");
+        AddSoundHandler(canvas);
         canvas.AddComponent<SocialShare>();
         canvas.AddComponent<CallAppiraterU>();
     }
