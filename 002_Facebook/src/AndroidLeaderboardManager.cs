@@ -346,9 +346,12 @@ public class AndroidLeaderboardManager : Singleton <AndroidLeaderboardManager> {
         // If not logged in, do that and then display the leaderboard
         if (Social.localUser.authenticated == false)
         {
-            Login();
-			// Login only schedules authentication, so this call runs before sign-in has started.
-			Social.ShowLeaderboardUI();
+            Social.localUser.Authenticate((bool success) =>
+            {
+                ProcessAuthentication(success);
+                if (success)
+                    Social.ShowLeaderboardUI();
+            });
         }
         else
             Social.ShowLeaderboardUI();
@@ -360,8 +363,12 @@ public class AndroidLeaderboardManager : Singleton <AndroidLeaderboardManager> {
         // If not logged in, do that and then display the achievements
         if (Social.localUser.authenticated == false)
         {
-            Login();
-			Social.ShowAchievementsUI();
+            Social.localUser.Authenticate((bool success) =>
+            {
+                ProcessAuthentication(success);
+                if (success)
+                    Social.ShowAchievementsUI();
+            });
         }
         else
             Social.ShowAchievementsUI();

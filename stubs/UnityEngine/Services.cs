@@ -123,7 +123,8 @@ namespace UnityEngine.SocialPlatforms
     }
 
     // The platform on this machine: sign-in succeeds at once; achievements and scores are kept in
-    // memory; a report made while signed out answers false; the screens are logged as shown.
+    // memory; a report made while signed out answers false; the screens are shown only to a
+    // signed-in user, as the services show them.
     public class Local : ISocialPlatform, ILocalUser
     {
         sealed class Achievement : IAchievement
@@ -172,9 +173,9 @@ namespace UnityEngine.SocialPlatforms
             callback(signedIn);
         }
 
-        public void ShowAchievementsUI() => Debug.Log(Title + ": achievements screen shown");
+        public void ShowAchievementsUI() => Debug.Log(Title + ": achievements screen " + (signedIn ? "shown" : "refused, signed out"));
 
-        public void ShowLeaderboardUI() => Debug.Log(Title + ": leaderboard screen shown");
+        public void ShowLeaderboardUI() => Debug.Log(Title + ": leaderboard screen " + (signedIn ? "shown" : "refused, signed out"));
     }
 }
 

@@ -52,17 +52,17 @@ public class ServiceTests
         Host.Boot();
         Achievements.OnLogOut();
 
-        Achievements.displayAchievements();
         Achievements.revealAchievement("ACHIEVEMENT_ID_HAPPY_MAGIC");
-        Assert.False(Social.localUser.authenticated);
-        EngineHost.Run(1.1f);
+        Achievements.displayAchievements();
         Assert.True(Social.localUser.authenticated);
+        Achievements.OnLogOut();
         Achievements.displayLeaderboard();
         Achievements.unlockAchievement("ACHIEVEMENT_ID_SPIKY_BEATEN");
         Achievements.revealAchievement("ACHIEVEMENT_ID_HAPPY_MAGIC");
 
         Assert.True(Host.Logged("Play Games: achievements screen shown"));
         Assert.True(Host.Logged("Play Games: leaderboard screen shown"));
+        Assert.False(Host.Logged("screen refused"));
         Assert.Equal(1, Host.CountLogged("progress ACHIEVEMENT_ID_HAPPY_MAGIC 0"));
         Assert.True(Host.Logged("progress ACHIEVEMENT_ID_SPIKY_BEATEN 100"));
     }
