@@ -18,6 +18,7 @@ public class BlinkingEyes : MonoBehaviour {
 	public float blinkTimer = 0.1f;
 	public float randomFactor = 0.1f;
 	private float currTime;
+	private float pupilCurrTime;
 
 	public GameObject ballImage;
 	private FrontPageBall ballCtrl;
@@ -97,6 +98,7 @@ public class BlinkingEyes : MonoBehaviour {
 		// Each Start adds 0.15. With the default 0.1 the first wait is in [3, 3.25).
 		randomFactor += 0.15f;
 		currTime = eyeTimer + Random.value * randomFactor;
+		pupilCurrTime = pupilTimer + Random.value * randomFactor;
 
 		// halfEyes is overwritten by the image's eye_white child, and ballImage must be set here
 		// or found as a ballImg child.
@@ -155,17 +157,16 @@ public class BlinkingEyes : MonoBehaviour {
 			}
 		}
 
-		// This block shares currTime with the blink block. While positive it drops by two frame
-		// times per frame, and whichever block finds it at zero or below sets the next wait.
+		// The glance keeps its own wait, apart from the blink's.
 		if (halfEyes != null && !ballClicked) {
-			if (currTime > 0) {
-				currTime -= Time.deltaTime;
+			if (pupilCurrTime > 0) {
+				pupilCurrTime -= Time.deltaTime;
 			} else {
 				if (pupilMoving) {
-					currTime = pupilTimer + Random.value * randomFactor;
+					pupilCurrTime = pupilTimer + Random.value * randomFactor;
 					pupilMoving = false;
 				} else {
-					currTime = pupilMoveTimer + Random.value * randomFactor;
+					pupilCurrTime = pupilMoveTimer + Random.value * randomFactor;
 					if (ballImage != null) {
 						movePupil ();
 					}
@@ -191,6 +192,7 @@ public class BlinkingEyes : MonoBehaviour {
 					"x", currX + pupilX,
 					"y", currY + pupilY,
 					"time", 0.1f,
+					"islocal", true,
 					"easetype", "linear"
 				));
 
@@ -199,6 +201,7 @@ public class BlinkingEyes : MonoBehaviour {
 					"y", currY,
 					"time", 0.1f,
 					"delay", 2f,
+					"islocal", true,
 					"easetype", "linear"
 				));
 			} else {
@@ -212,6 +215,7 @@ public class BlinkingEyes : MonoBehaviour {
 						"x", currX + pupilX,
 						"y", currY + pupilY,
 						"time", 0.1f,
+						"islocal", true,
 						"easetype", "linear"
 					));
 
@@ -220,6 +224,7 @@ public class BlinkingEyes : MonoBehaviour {
 						"y", currY,
 						"time", 0.1f,
 						"delay", 2f,
+						"islocal", true,
 						"easetype", "linear"
 					));
 				}
@@ -233,6 +238,7 @@ public class BlinkingEyes : MonoBehaviour {
 						"x", currX + pupilX,
 						"y", currY + pupilY,
 						"time", 0.1f,
+						"islocal", true,
 						"easetype", "linear"
 					));
 
@@ -241,6 +247,7 @@ public class BlinkingEyes : MonoBehaviour {
 						"y", currY,
 						"time", 0.1f,
 						"delay", 2f,
+						"islocal", true,
 						"easetype", "linear"
 					));
 				}
@@ -259,7 +266,7 @@ public class BlinkingEyes : MonoBehaviour {
 				"delay", 0.05f
 			));
 			iTween.ColorTo (halfEyes, iTween.Hash (
-				"a", 255,
+				"a", 1,
 				"time", 0.05f,
 				"delay", 0.2f
 			));
@@ -272,11 +279,11 @@ public class BlinkingEyes : MonoBehaviour {
 			"time", 0.1f
 		));
 		iTween.ColorTo (halfEyes, iTween.Hash (
-			"a", 255,
+			"a", 1,
 			"time", 0.1f
 		));
 		iTween.ColorTo (fullEyes, iTween.Hash (
-			"a", 255,
+			"a", 1,
 			"time", 0.1f,
 			"delay", 0.2f
 		));

@@ -35,11 +35,11 @@ public class SC_Helper : MonoBehaviour {
 
         foreach (Transform child in currentObject.transform)
         {
-            if (child.name == tag)
+            if (child.tag == tag)
             {
                 return child.gameObject;
             }
         }
-        return null; // Could not find a child with given name.
+        return null; // Could not find a child with given tag.
     }
 }

@@ -41,6 +41,7 @@ public class ScreenTests
         blinking.frontPage = true;
         List<float> alphas = Watch(8f, () => eyes.GetComponent<Image>().color.a);
         Assert.Contains(alphas, a => a < 1f);
+        Assert.All(alphas, a => Assert.InRange(a, 0f, 1f));
         Assert.Equal(0f, ball.transform.rotation.z);
 
         front.OnMouse1Down();
@@ -60,10 +61,15 @@ public class ScreenTests
     {
         Play.Level(10, 9);
         BallController ball = Play.Balls[0];
-        Eyes(ball.gameObject);
+        ball.transform.parent.position = new Vector3(-100f, 30f, 0f);
+        Play.Balls[2].transform.parent.position = new Vector3(100f, 30f, 0f);
+        Transform pupil = Eyes(ball.gameObject).transform.Find("pupil_1");
         BlinkingEyes blinking = ball.gameObject.AddComponent<BlinkingEyes>();
         EngineHost.Run(0.05f);
         Assert.Equal(Play.Balls[2].transform.parent.gameObject, blinking.objToLookAt);
+        List<Vector3> glances = Watch(5.5f, () => pupil.localPosition);
+        Assert.Equal(4f, glances.Max(p => p.x), 3);
+        Assert.All(glances, p => Assert.InRange(p.x, 0f, 4f));
 
         Play.Tap(ball);
         EngineHost.Run(0.05f);
@@ -252,6 +258,8 @@ public class ScreenTests
         spell.AddComponent<SC_SpellDuration>().spellDuration = 1.5f;
         GameObject spinner = SceneRoots.Child(spell, "Spinner");
         spinner.AddComponent<SC_Rotation>();
+        spinner.tag = "Finish";
+        Assert.Equal(spinner, SC_Helper.FindChildWithTag(spell, "Finish"));
         GameObject sprite = SceneRoots.Child(spell, "Sprite");
         sprite.transform.localPosition = new Vector3(0f, 0f, 5f);
         sprite.AddComponent<SC_Billboard>();
