@@ -582,6 +582,8 @@ public class LevelSelectionGrid : MonoBehaviour
             nextPageInd.SetActive(false);
         else nextPageInd.SetActive(true);
 
+        // Stops the nextPageInd loop that an earlier page started, before this page starts its own.
+        iTween.Stop(nextPageInd);
         if (levelPageNum <= 4)
         {
             // The star count shown uses totalStars from the world branch above.
@@ -592,9 +594,6 @@ public class LevelSelectionGrid : MonoBehaviour
                     "animateSelectedLevel", "oncompletetarget", gameObject, "looptype", "loop"));
         }
 
-        // Stops the nextPageInd loop that was started just above, so the selected-level pulse
-        // never stays looping.
-        iTween.Stop(nextPageInd);
         backgroundPanel.transform.GetComponent<Image>().sprite = backImages[levelPageNum - 1];
 
 
