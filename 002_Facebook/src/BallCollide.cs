@@ -16,12 +16,12 @@ public class BallCollide : MonoBehaviour
         ballPos.z = 0;
         AudioSource clip = explosion.GetComponent<AudioSource>();
 
-        // Muting changes the AudioSource on the explosion object itself, so every later copy made
-        // from it also starts muted.
-        if (clip != null && !Singleton<GameManager>.Instance.soundEnabled)
+        // Mute is set on the explosion object itself, so the copy made from it follows the sound
+        // setting.
+        if (clip != null)
         {
 
-            clip.mute = true;
+            clip.mute = !Singleton<GameManager>.Instance.soundEnabled;
 
         }
 

@@ -352,8 +352,8 @@ public class BallController : MonoBehaviour {
 
 				// Mute is set on explosionGlobal itself before cloning, so the copy inherits it.
 				AudioSource au = explosionGlobal.GetComponent<AudioSource> ();
-				if (au != null && !Singleton<GameManager>.Instance.soundEnabled) {
-					au.mute = true;
+				if (au != null) {
+					au.mute = !Singleton<GameManager>.Instance.soundEnabled;
 				}
 				Instantiate (explosionGlobal, pos, ballImg.transform.rotation);
 

@@ -16,11 +16,11 @@ public class GemCollider : MonoBehaviour {
         tempPos.z = 0.0f;
 
         AudioSource ads = smokeExplosion.GetComponent<AudioSource>();
-        // Muted on the referenced object before Instantiate, so the clone starts with that
+        // Set on the referenced object before Instantiate, so the clone starts with that
         // setting.
-        if (ads != null && !GameManager.Instance.soundEnabled)
+        if (ads != null)
         {
-            ads.mute = true;
+            ads.mute = !GameManager.Instance.soundEnabled;
         }
 
         Instantiate(smokeExplosion, tempPos, this.transform.rotation);
@@ -43,9 +43,9 @@ public class GemCollider : MonoBehaviour {
         tempPos.z = 0.0f;
 
         AudioSource ads = starExplosion.GetComponent<AudioSource>();
-        if (ads != null && !GameManager.Instance.soundEnabled)
+        if (ads != null)
         {
-            ads.mute = true;
+            ads.mute = !GameManager.Instance.soundEnabled;
         }
 
         Instantiate(starExplosion, tempPos, this.transform.rotation);

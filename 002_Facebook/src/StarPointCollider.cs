@@ -105,10 +105,8 @@ public class StarPointCollider : MonoBehaviour {
 
 		if (source != null)
 		{
-			// Mutes the prefab's source itself, so every later instance is muted too until reset.
-			if (!Singleton<GameManager>.Instance.soundEnabled) {
-				source.mute = true;
-			}
+			// Sets the prefab's source itself, so the instance follows the sound setting.
+			source.mute = !Singleton<GameManager>.Instance.soundEnabled;
 		}
 
 		iTween.ScaleTo (gameObject, iTween.Hash (

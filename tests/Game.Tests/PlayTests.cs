@@ -159,29 +159,53 @@ public class PlayTests
     }
 
     [Fact]
+    public void AStarTakenWhileSoundWasOffLeavesLaterStarsAudible()
+    {
+        GameManager game = Play.Level(10, 9);
+        StarManager stars = Host.Find<StarManager>("StarPoints_Panel");
+        AudioSource effect = stars.starpoint1.GetComponent<StarPointCollider>().starEffect.GetComponent<AudioSource>();
+
+        game.soundEnabled = false;
+        Play.Tap(Play.Balls[0]);
+        stars.starpoint1.SendMessage("OnTriggerEnter2D", Play.Balls[0].GetComponent<Collider2D>());
+        EngineHost.Run(1f);
+        game.soundEnabled = true;
+        Play.Tap(Play.Balls[1]);
+        stars.starpoint2.SendMessage("OnTriggerEnter2D", Play.Balls[1].GetComponent<Collider2D>());
+
+        Assert.Equal(2, Play.Manager.starsTaken);
+        Assert.False(effect.mute);
+    }
+
+    [Fact]
     public void AGemShinesForItsOwnMonsterAndSmokesForAnother()
     {
-        Play.Level(10, 9);
+        GameManager game = Play.Level(10, 9);
+        AudioSource starSound = new GameObject("StarExplosion").AddComponent<AudioSource>();
         GameObject Gem()
         {
             var gem = new GameObject("Gem");
             GemCollider collider = gem.AddComponent<GemCollider>();
             collider.ballController = Play.Balls[0];
-            collider.starExplosion = new GameObject("StarExplosion");
+            collider.starExplosion = starSound.gameObject;
             collider.smokeExplosion = new GameObject("SmokeExplosion");
             collider.effects = new[] { SceneRoots.Child<ParticleSystem>(gem, "Sparkles") };
             return gem;
         }
-        GameObject own = Gem(), other = Gem();
+        GameObject own = Gem(), other = Gem(), later = Gem();
 
+        game.soundEnabled = false;
         own.SendMessage("OnTriggerEnter2D", Play.Balls[0].GetComponent<Collider2D>());
+        game.soundEnabled = true;
         other.SendMessage("OnTriggerEnter2D", Play.Balls[1].GetComponent<Collider2D>());
+        later.SendMessage("OnTriggerEnter2D", Play.Balls[0].GetComponent<Collider2D>());
         EngineHost.Run(0.1f);
 
         Assert.False(own);
         Assert.False(other);
-        Assert.Equal(1, UnityEngine.Object.FindSceneObjectsOfType(typeof(Transform)).Count(t => t.name == "StarExplosion(Clone)"));
+        Assert.Equal(2, UnityEngine.Object.FindSceneObjectsOfType(typeof(Transform)).Count(t => t.name == "StarExplosion(Clone)"));
         Assert.Equal(1, UnityEngine.Object.FindSceneObjectsOfType(typeof(Transform)).Count(t => t.name == "SmokeExplosion(Clone)"));
+        Assert.False(starSound.mute);
     }
 
     [Fact]
