@@ -621,7 +621,7 @@ public class GameManager : Singleton<GameManager> {
 			}
 			if (worldStars[0] >= 69){
 				if (Singleton<GameManager>.Instance.stars75ListAchVerify[0] != 1){
-					lStarsAchId = getStarsAchievementId(0,stars);
+					lStarsAchId = getStarsAchievementId(0,worldStars[0]);
 					try{
 						Singleton<AndroidLeaderboardManager>.Instance.reportAchievementProgressWorldAbsolute(lStarsAchId, 100.0, 0);
 					}catch (Exception e){

@@ -130,8 +130,8 @@ public class MonsterLoader : MonoBehaviour
 	{
 		text1.enabled = false;
 		text2.enabled = false;
-		// Alpha goes to 255 here, as in every ColorTo call in this class.
-		iTween.ColorTo(text3, iTween.Hash("a", 255, "time", 0.5f));
+		// Alpha goes to 1, fully opaque, over half a second.
+		iTween.ColorTo(text3, iTween.Hash("a", 1, "time", 0.5f));
 		iTween.ScaleFrom(text3, iTween.Hash("x", 2, "y", 2, "time", 1));
 		if (Singleton<GameManager>.Instance.launch)
 		{
@@ -257,9 +257,8 @@ public class MonsterLoader : MonoBehaviour
 		iTween.ColorTo(leftBubbleMonster, iTween.Hash("a", 0, "delay", 3.4f, "time", 0));
 		iTween.MoveTo(leftBubbleMonster, iTween.Hash("y", 13.7f, "delay", 3.6f, "time", 0));
 		iTween.MoveFrom(rightMonster, iTween.Hash("x", 450f, "delay", 3.3f, "time", 0.8f, "easetype", "linear"));
-		// This delay (3.05 s) comes before the slide-in starts at 3.3 s, so the right monster
-		// shows at its offset position before it moves.
-		iTween.ColorTo(rightMonster, iTween.Hash("a", 255, "delay", 3.05f, "time", 0));
+		// Shown 0.05 s after its slide-in starts at 3.3 s, as the left monster is.
+		iTween.ColorTo(rightMonster, iTween.Hash("a", 255, "delay", 3.35f, "time", 0));
 		iTween.ColorTo(rightMonster, iTween.Hash("a", 0, "delay", 4.1f, "time", 0));
 		iTween.ShakeRotation(creatorBody, iTween.Hash("z", 7, "time", 0.8f, "delay", 4.4f));
 		Invoke("playShakeSound", 4.5f);

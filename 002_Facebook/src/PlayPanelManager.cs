@@ -322,6 +322,7 @@ public class PlayPanelManager : Singleton<PlayPanelManager>
                     childTransform.GetComponent<Image>().color = new Color32(255, 255, 255, 255);
                 }
             }
+            snailColorChanged = false;
         }
         // Any pending shield selection from the previous level is dropped.
         GameManager.Instance.selectShield = false;
@@ -1197,7 +1198,7 @@ public class PlayPanelManager : Singleton<PlayPanelManager>
             {
                 float progress = timer / duration;
                 displayedScore = (int)Mathf.Lerp(start, score, progress);
-                displayedTime = (int)Mathf.Lerp(start, timeTaken, progress);
+                displayedTime = (int)Mathf.Lerp(startTime, timeTaken, progress);
                 scoreText.text = "" + displayedScore;
                 // Fields are not zero-padded: 65 seconds displays as 1:5, and 3725 seconds as
                 // 1:2:5.

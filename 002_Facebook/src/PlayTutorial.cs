@@ -140,7 +140,7 @@ public class PlayTutorial : MonoBehaviour
     {
         // Pulse: grow to 1.15 over 0.2s, then shrink to 0.95 starting at 0.2s, so one pulse lasts
         // 0.4s.
-        iTween.ScaleTo(tapRing1, iTween.Hash("x", 1.15f, "y", 1.15f, "time", 0.2f, "delay", 0.0f, "easetye", "linear"));
+        iTween.ScaleTo(tapRing1, iTween.Hash("x", 1.15f, "y", 1.15f, "time", 0.2f, "delay", 0.0f, "easetype", "linear"));
         iTween.ScaleTo(tapRing1, iTween.Hash("x", 0.95f, "y", 0.95f, "time", 0.2f, "delay", 0.2f, "easetype", "linear"));
     }
 
@@ -167,7 +167,7 @@ public class PlayTutorial : MonoBehaviour
         if (clickMonsterRunning == false)
         {
             clickMonsterRunning = true;
-            iTween.ScaleTo(tapRing2, iTween.Hash("x", 1.15f, "y", 1.15f, "time", 0.2f, "delay", 0.0f, "easetye", "linear"));
+            iTween.ScaleTo(tapRing2, iTween.Hash("x", 1.15f, "y", 1.15f, "time", 0.2f, "delay", 0.0f, "easetype", "linear"));
             iTween.ScaleTo(tapRing2, iTween.Hash("x", 0.95f, "y", 0.95f, "time", 0.2f, "delay", 0.2f, "easetype", "linear"));
             iTween.MoveTo(finger1, iTween.Hash("x", 34f, "y", -104f, "time", 0.15f));
             iTween.ColorTo(tap, iTween.Hash("a", 255, "time", 0f, "delay", 0.15f));
@@ -232,7 +232,7 @@ public class PlayTutorial : MonoBehaviour
             && redPend2Activated == false)
         {
             if (ballCtrl1.startTime >= 3.08f
-            && (ballCtrl1Q.z > 0.6f || ballCtrl1Q.z < -0.5f) || lastZ<ballCtrl1Q.z)
+            && (ballCtrl1Q.z > 0.6f || ballCtrl1Q.z < -0.3f) || lastZ<ballCtrl1Q.z)
             {
                 iTween.ColorTo(tapRing2, iTween.Hash("a", 0, "time", 0.1f));
                     finger2TxtComp.text = "Wait for the right moment to tap";

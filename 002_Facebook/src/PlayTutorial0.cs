@@ -109,7 +109,7 @@ public class PlayTutorial0 : MonoBehaviour
     }
     public void clickMonsterNew1()
     {
-        iTween.ScaleTo(tapRing1, iTween.Hash("x", 1.15f, "y", 1.15f, "time", 0.2f, "delay", 0.0f, "easetye", "linear"));
+        iTween.ScaleTo(tapRing1, iTween.Hash("x", 1.15f, "y", 1.15f, "time", 0.2f, "delay", 0.0f, "easetype", "linear"));
         iTween.ScaleTo(tapRing1, iTween.Hash("x", 0.95f, "y", 0.95f, "time", 0.2f, "delay", 0.2f, "easetype", "linear"));
     }
 
@@ -125,7 +125,7 @@ public class PlayTutorial0 : MonoBehaviour
     }
     public void clickMonsterNew2()
     {
-        iTween.ScaleTo(tapRing2, iTween.Hash("x", 1.15f, "y", 1.15f, "time", 0.2f, "delay", 0.0f, "easetye", "linear"));
+        iTween.ScaleTo(tapRing2, iTween.Hash("x", 1.15f, "y", 1.15f, "time", 0.2f, "delay", 0.0f, "easetype", "linear"));
         iTween.ScaleTo(tapRing2, iTween.Hash("x", 0.95f, "y", 0.95f, "time", 0.2f, "delay", 0.2f, "easetype", "linear"));
         iTween.MoveTo(finger1, iTween.Hash("x", 78f, "y", -104f, "time", 0.15f));
         iTween.ColorTo(tap, iTween.Hash("a", 255, "time", 0f, "delay", 0.15f));

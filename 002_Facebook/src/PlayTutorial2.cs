@@ -132,7 +132,7 @@ public class PlayTutorial2 : MonoBehaviour
 			"y", 1.15f,
 			"time", 0.2f,
 			"delay", 0f,
-			"easetye", "linear"));
+			"easetype", "linear"));
 
 		iTween.ScaleTo(tapRing1, iTween.Hash("x", 0.95f,
 			"y", 0.95f,
