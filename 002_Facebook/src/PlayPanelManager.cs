@@ -410,6 +410,7 @@ public class PlayPanelManager : Singleton<PlayPanelManager>
 
         GameObject bgImgObj = (GameObject)Instantiate(Resources.Load("levels/BackgroundImage" + (i + 1), typeof(GameObject)));
         backgroundPanel.transform.GetComponent<Image>().sprite = bgImgObj.GetComponent<Image>().sprite;
+        Destroy(bgImgObj);
         if (i == 0)
         {
             swirl.SetActive(true);
@@ -421,6 +422,7 @@ public class PlayPanelManager : Singleton<PlayPanelManager>
 
         GameObject waveImgObj = (GameObject)Instantiate(Resources.Load("levels/WaveImage" + (i + 1), typeof(GameObject)));
         waveObj.GetComponent<Image>().sprite = waveImgObj.GetComponent<Image>().sprite;
+        Destroy(waveImgObj);
 
         // The particle system is swapped only on a group change, when none is active yet, or after
         // a first-of-group level. Otherwise the running system carries on between levels of the
@@ -569,6 +571,7 @@ public class PlayPanelManager : Singleton<PlayPanelManager>
                     levelManager.cloudMonsterDisappear2 = childTransform.GetComponent<Image>().sprite;
                 }
             }
+            Destroy(helpPanel);
         }
 
         // The wave rises from y -600 over 0.8 seconds. When it finishes, displayArcs reveals the
@@ -1585,6 +1588,7 @@ public class PlayPanelManager : Singleton<PlayPanelManager>
                         textPanelLaunchObj.SetActive(false);
                         optionsLaunchObj.SetActive(false);
 
+                        textPanelObj.SetActive(true);
                         optionsObj.SetActive(true);
                     }
 
@@ -2014,6 +2018,7 @@ public class PlayPanelManager : Singleton<PlayPanelManager>
         if (shieldHelpScreen != null)
         {
             shieldHelpScreen.SetActive(false);
+            Destroy(shieldHelpScreen);
         }
         if (backButton)
         {
