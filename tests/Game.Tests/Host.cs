@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -52,4 +53,16 @@ static class Host
     public static bool Logged(string text) => EngineHost.Log.Any(line => line.Contains(text));
 
     public static int CountLogged(string text) => EngineHost.Log.Count(line => line.Contains(text));
+
+    // Runs frames one by one and gives what the probe read after each.
+    public static List<T> Watch<T>(float seconds, Func<T> probe)
+    {
+        var seen = new List<T>();
+        for (float t = 0; t < seconds; t += 0.02f)
+        {
+            EngineHost.Run(0.02f);
+            seen.Add(probe());
+        }
+        return seen;
+    }
 }

@@ -199,13 +199,7 @@ public class MenuTests
         Assert.Equal("2", grid.worldStars.text);
         Assert.Equal("World complete!", grid.achievementText.text);
         Assert.Empty(game.achievementsUnlockedDisplay);
-        float largest = 0f;
-        for (int frame = 0; frame < 200; frame++)
-        {
-            EngineHost.Run(0.02f);
-            largest = System.Math.Max(largest, grid.levelButtonsArr.Max(b => b.transform.localScale.x));
-        }
-        Assert.True(largest > 1.05f);
+        Assert.True(Host.Watch(4f, () => grid.levelButtonsArr.Max(b => b.transform.localScale.x)).Max() > 1.05f);
         Host.NoErrors();
     }
 

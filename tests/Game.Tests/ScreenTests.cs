@@ -9,18 +9,6 @@ public class ScreenTests
 {
     static float Signed(float degrees) => degrees > 180f ? degrees - 360f : degrees;
 
-    // Runs frames one by one and gives what the probe read after each.
-    static List<T> Watch<T>(float seconds, System.Func<T> probe)
-    {
-        var seen = new List<T>();
-        for (float t = 0; t < seconds; t += 0.02f)
-        {
-            EngineHost.Run(0.02f);
-            seen.Add(probe());
-        }
-        return seen;
-    }
-
     static GameObject Eyes(GameObject ball)
     {
         GameObject image = ball.transform.Find("ballImg")?.gameObject ?? SceneRoots.Child<Image>(ball, "ballImg").gameObject;
@@ -39,14 +27,14 @@ public class ScreenTests
         FrontPageBall front = ball.AddComponent<FrontPageBall>();
         BlinkingEyes blinking = ball.AddComponent<BlinkingEyes>();
         blinking.frontPage = true;
-        List<float> alphas = Watch(8f, () => eyes.GetComponent<Image>().color.a);
+        List<float> alphas = Host.Watch(8f, () => eyes.GetComponent<Image>().color.a);
         Assert.Contains(alphas, a => a < 1f);
         Assert.All(alphas, a => Assert.InRange(a, 0f, 1f));
         Assert.Equal(0f, ball.transform.rotation.z);
 
         front.OnMouse1Down();
         front.onMouseUp();
-        List<float> angles = Watch(6f, () => Signed(ball.transform.eulerAngles.z));
+        List<float> angles = Host.Watch(6f, () => Signed(ball.transform.eulerAngles.z));
 
         Assert.True(front.ballClicked);
         Assert.Equal(front.ballImageSmile, ball.transform.Find("ballImg").GetComponent<Image>().sprite);
@@ -67,7 +55,7 @@ public class ScreenTests
         BlinkingEyes blinking = ball.gameObject.AddComponent<BlinkingEyes>();
         EngineHost.Run(0.05f);
         Assert.Equal(Play.Balls[2].transform.parent.gameObject, blinking.objToLookAt);
-        List<Vector3> glances = Watch(5.5f, () => pupil.localPosition);
+        List<Vector3> glances = Host.Watch(5.5f, () => pupil.localPosition);
         Assert.Equal(4f, glances.Max(p => p.x), 3);
         Assert.All(glances, p => Assert.InRange(p.x, 0f, 4f));
 
@@ -87,7 +75,7 @@ public class ScreenTests
         Image arrowImage = SceneRoots.Child<Image>(arrow.gameObject, "ArrowImage");
         arrowImage.color = new Color(1f, 1f, 1f, 0f);
 
-        List<float> alphas = Watch(10f, () => arrowImage.color.a);
+        List<float> alphas = Host.Watch(10f, () => arrowImage.color.a);
         Assert.Contains(alphas, a => a >= 1f);
         Assert.Equal(0f, alphas.Take(100).Max());
         Assert.NotEqual(0f, arrow.transform.rotation.z);
@@ -120,7 +108,7 @@ public class ScreenTests
         rotated.AddComponent<SpriteRotate>();
         float start = Time.time;
 
-        List<bool> bubbles = Watch(2f, () => fish1.transform.GetChild(0).gameObject.activeSelf);
+        List<bool> bubbles = Host.Watch(2f, () => fish1.transform.GetChild(0).gameObject.activeSelf);
         Assert.InRange(fish1.transform.position.x, 1f, 399f);
         Assert.InRange(fish3.transform.position.x, 1f, 499f);
         Assert.Equal(0f, fish2.transform.position.x);
