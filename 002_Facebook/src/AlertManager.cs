@@ -73,7 +73,7 @@ public class AlertManager : MonoBehaviour {
 				skipOkPanel.SetActive (true);
 				// This is the level after the highest one reached. onSkipYes unlocks the same
 				// level by incrementing maxLevelAchieved.
-				int level = (int)(Singleton<GameManager>.Instance.maxLevelAchieved + 1);
+				int level = Singleton<GameManager>.Instance.maxLevelAchieved + 1;
 				skipText.text = "A skip may be used to skip the last unbeaten level. "
 					+ "Would you like to skip level " + level + "?";
 				msgPanel.SetActive (false);
@@ -243,8 +243,7 @@ public class AlertManager : MonoBehaviour {
 				var level = Singleton<GameManager>.Instance.maxLevelAchieved;
 				manageLevelLocks (level);
 
-				var score = 0;
-				Singleton<GameManager>.Instance.updateScore (2000, score);
+				Singleton<GameManager>.Instance.updateScore (2000, 0);
 				Singleton<GameManager>.Instance.setLevel (++level);
 				Singleton<GameManager>.Instance.skipDone = true;
 

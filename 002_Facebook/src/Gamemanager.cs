@@ -733,7 +733,7 @@ public class GameManager : Singleton<GameManager> {
 		
 		for (int i = 0; i < 100;i++){
 			if (PlayerPrefs.HasKey("scores"+i)){
-				Singleton<GameManager>.Instance.gScores[i] = (int)PlayerPrefs.GetInt("scores"+i);
+				Singleton<GameManager>.Instance.gScores[i] = PlayerPrefs.GetInt("scores"+i);
 			}
 		}
 		
@@ -892,8 +892,6 @@ public class GameManager : Singleton<GameManager> {
 	}
 	
 	public void switchBackMusic(){
-		// levelInWorld is computed but never read.
-		int levelInWorld = Singleton<GameManager>.Instance.selectedLevel % 25;
 		if (isNewLevel()){
 			
 			// The track follows the world: levels 1-25 map to 0, 26-50 to 1, 51-75 to 2 and 76-100
@@ -947,7 +945,7 @@ public class GameManager : Singleton<GameManager> {
 			if (backAudio) {            
 				float vol = backAudio.volume;
 				if (vol > 0.2){
-					vol=vol-(float)((rate)*Time.deltaTime);	
+					vol=vol-rate*Time.deltaTime;	
 					backAudio.volume = vol;
 				}
 				if (vol <= 0.2){
@@ -1063,7 +1061,6 @@ public class GameManager : Singleton<GameManager> {
 	}
 
 	void Awake(){
-		RuntimePlatform p = Application.platform;
 		// Music is created with a 0.5 second delay, after Start has run Load. Until then backAudio
 		// may be unset, and resume and pause only act once it exists.
 		Singleton<GameManager>.Instance.Invoke("instantiateBackMusic",0.5f);

@@ -739,7 +739,7 @@ public class LevelSelectionGrid : MonoBehaviour
         SceneManager.LoadScene("MAIN", LoadSceneMode.Single);
         // Scheduled on this object after a Single scene load, so it runs only if this object
         // survives the load.
-        Invoke("cleanup", (float) 0.4);
+        Invoke("cleanup", 0.4f);
     }
 
     private void loadLevel1(int level)

@@ -343,7 +343,7 @@ public class LoadOnClick : MonoBehaviour
         if (!levelAvailable())
         {
 
-            GameObject purchasePanelObj = (GameObject)Instantiate(Resources.Load("levels/PurchaseSkipLevelPanel1", typeof(GameObject))) as GameObject;
+            GameObject purchasePanelObj = Instantiate(Resources.Load("levels/PurchaseSkipLevelPanel1", typeof(GameObject))) as GameObject;
             purchasePanelObj.transform.SetParent((transform), false);
 
         }
@@ -360,7 +360,7 @@ public class LoadOnClick : MonoBehaviour
 
     void loadErrorPanel()
     {
-        GameObject errorPanel = (GameObject)Instantiate(Resources.Load("levels/ErrorPanel", typeof(GameObject))) as GameObject;
+        GameObject errorPanel = Instantiate(Resources.Load("levels/ErrorPanel", typeof(GameObject))) as GameObject;
         // A missing prefab only gets a log line here; no panel appears.
         if (errorPanel == null)
         {

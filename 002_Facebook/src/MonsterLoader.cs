@@ -70,11 +70,11 @@ public class MonsterLoader : MonoBehaviour
 	private void Start()
 	{
 		createBubbleMonsterSlow();
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("audio/MonsterLoadingMusic", typeof(GameObject))) as GameObject;
+		GameObject musicObj = Instantiate(Resources.Load("audio/MonsterLoadingMusic", typeof(GameObject))) as GameObject;
 		// Parenting the music object under the GameManager singleton's transform ties its lifetime
 		// to that object instead of this one.
-		gameObject.transform.parent = Singleton<GameManager>.Instance.transform;
-		backAudio1 = gameObject.GetComponent<AudioSource>();
+		musicObj.transform.parent = Singleton<GameManager>.Instance.transform;
+		backAudio1 = musicObj.GetComponent<AudioSource>();
 		// While the launch flag is set, music starts half a second late instead of immediately.
 		if (Singleton<GameManager>.Instance.launch)
 		{
@@ -84,9 +84,9 @@ public class MonsterLoader : MonoBehaviour
 		{
 			playBackMusic();
 		}
-		GameObject gameObject2 = UnityEngine.Object.Instantiate(Resources.Load("audio/RattleSound", typeof(GameObject))) as GameObject;
-		gameObject2.transform.parent = Singleton<GameManager>.Instance.transform;
-		backAudio2 = gameObject2.GetComponent<AudioSource>();
+		GameObject rattleSoundObj = Instantiate(Resources.Load("audio/RattleSound", typeof(GameObject))) as GameObject;
+		rattleSoundObj.transform.parent = Singleton<GameManager>.Instance.transform;
+		backAudio2 = rattleSoundObj.GetComponent<AudioSource>();
 		// Must stay after the animation ends; moving it earlier cuts off the right monster's
 		// bubble.
 		Invoke("loadLevelSelectScene", 6.9f);
@@ -393,7 +393,7 @@ public class MonsterLoader : MonoBehaviour
 	/// </summary>
 	private void completeCleanup()
 	{
-		UnityEngine.Object.Destroy(base.gameObject);
+		Destroy(gameObject);
 		Resources.UnloadUnusedAssets();
 	}
 }

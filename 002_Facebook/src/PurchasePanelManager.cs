@@ -27,12 +27,12 @@ public class PurchasePanelManager : MonoBehaviour
         VirtualItem item = StoreInfo.GetItemByItemId(itemId);
         // Coin-priced goods are bought only when the balance covers the price, and nothing is
         // shown otherwise. Market goods go through the store, and this panel closes right after.
-        if ((object)item is PurchasableVirtualItem)
+        if (item is PurchasableVirtualItem)
         {
-            PurchaseType p_type = ((PurchasableVirtualItem)(object)item).PurchaseType;
-            if ((object)p_type is PurchaseWithVirtualItem)
+            PurchaseType p_type = ((PurchasableVirtualItem)item).PurchaseType;
+            if (p_type is PurchaseWithVirtualItem)
             {
-                virtual_price = ((PurchaseWithVirtualItem)(object)p_type).Amount;
+                virtual_price = ((PurchaseWithVirtualItem)p_type).Amount;
 
                 if (StoreInventory.GetItemBalance("jhulo_coins") >= virtual_price)
                 {
@@ -46,7 +46,7 @@ public class PurchasePanelManager : MonoBehaviour
                 {
                     // This cast throws for a purchase type that is neither coin- nor market-based.
                     // Only UnityException is caught below.
-                    var marketItem = ((PurchaseWithMarket)(object)p_type).MarketItem;
+                    var marketItem = ((PurchaseWithMarket)p_type).MarketItem;
                     StoreInventory.BuyItem(itemId);
                     cleanup();
                 }
@@ -292,16 +292,16 @@ public class PurchasePanelManager : MonoBehaviour
         long virtual_price = -1;
 
         VirtualItem item = StoreInfo.GetItemByItemId(itemID);
-        if ((object)item is PurchasableVirtualItem)
+        if (item is PurchasableVirtualItem)
         {
-            PurchaseType p_type = ((PurchasableVirtualItem)(object)item).PurchaseType;
-            if ((object)p_type is PurchaseWithVirtualItem)
+            PurchaseType p_type = ((PurchasableVirtualItem)item).PurchaseType;
+            if (p_type is PurchaseWithVirtualItem)
             {
-                virtual_price = ((PurchaseWithVirtualItem)(object)p_type).Amount;
+                virtual_price = ((PurchaseWithVirtualItem)p_type).Amount;
             }
             else
             {
-                virtual_price = ((PurchaseWithMarket)(object)p_type).MarketItem.MarketPriceMicros;
+                virtual_price = ((PurchaseWithMarket)p_type).MarketItem.MarketPriceMicros;
             }
         }
         return virtual_price;

@@ -123,7 +123,7 @@ public class StarPointCollider : MonoBehaviour {
 			"delay", 0.2f
 		));
 
-		var tempFire = Instantiate(starEffect, pos, transform.rotation);
+		Instantiate(starEffect, pos, transform.rotation);
 
 		iTween.ColorTo (gameObject, iTween.Hash (
 			"a", 0,
