@@ -3,12 +3,12 @@ using UnityEngine.UI;
 using Soomla.Store;
 
 /// <summary>
-/// Shows one alert at a time, chosen by alert1, and handles the player's answer. Every handler ends
-/// in cleanup, which destroys this object.
+/// Shows one alert at a time, chosen by currentAlert, and handles the player's answer. Every handler
+/// ends in cleanup, which destroys this object.
 /// </summary>
 public class AlertManager : MonoBehaviour {
 
-	int alert1;
+	int currentAlert;
 	public GameObject snailPanel;
 	public GameObject msgPanel;
 	public GameObject yesPanel;
@@ -27,8 +27,8 @@ public class AlertManager : MonoBehaviour {
   // Update is called once per frame
   void Update () {
 
-		// Panel visibility is set again every frame from alert1. Nothing is shown until all these
-		// panels are assigned.
+		// Panel visibility is set again every frame from currentAlert. Nothing is shown until all
+		// these panels are assigned.
 		if (msgPanel != null && yesPanel != null && okPanel != null
 			&& skipOkPanel != null 
 			&& snailPanel != null 
@@ -36,7 +36,7 @@ public class AlertManager : MonoBehaviour {
 			&& skipPanel != null
 			&& abortGamePanel != null
 			&& abortOkPanel != null) {
-			switch (alert1) {
+			switch (currentAlert) {
 			case (int) _Enums.AlertType.ABORT_GAME_FOR_MAP: 
 			case (int) _Enums.AlertType.ABORT_GAME_FOR_HOME: 
 				mainPanel1.SetActive (false);
@@ -118,8 +118,8 @@ public class AlertManager : MonoBehaviour {
 
 		// A collision closes any open alert except the skip offer.
 		if (Singleton<GameManager>.Instance.collisionOccurred) {
-      if (alert1 != (int) _Enums.AlertType.SKIP) {
-        Debug.Log ("Went into cleanup alert = " + alert1);
+      if (currentAlert != (int) _Enums.AlertType.SKIP) {
+        Debug.Log ("Went into cleanup alert = " + currentAlert);
         cleanup ();
       }
 		}
@@ -127,10 +127,10 @@ public class AlertManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Until this runs, alert1 stays 0 and util is null.
+	/// Until this runs, currentAlert stays 0 and util is null.
 	/// </summary>
 	void TheStart(_Enums.AlertType alertType) {
-		alert1 = (int) alertType;
+		currentAlert = (int) alertType;
 		util = new Utility ();
 	}
 
@@ -142,7 +142,7 @@ public class AlertManager : MonoBehaviour {
 
 	public void onAbortGameOk() {
 		Singleton<GameManager>.Instance.playButtonClick ();
-		switch (alert1) {
+		switch (currentAlert) {
 		case (int) _Enums.AlertType.ABORT_GAME_FOR_HOME: // cancel and return to main menu
 			util.loadMainMenu ();
 			break;

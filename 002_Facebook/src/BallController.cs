@@ -29,8 +29,8 @@ public class BallController : MonoBehaviour {
 
 	public bool shieldMarked;
 
-	private static readonly object _lock1 = new object ();
-	private static readonly object _lock2 = new object ();
+	private static readonly object _statusLock = new object ();
+	private static readonly object _shieldLock = new object ();
 
 	public GameObject ballPath;
 	private Image ballPathImage;
@@ -160,7 +160,7 @@ public class BallController : MonoBehaviour {
 			// In shield mode a tap puts a shield on the ball instead of releasing it. The
 			// shieldMarked check keeps it to one booster per ball.
 			if (Singleton<GameManager>.Instance.selectShield) {
-				lock (_lock2) {
+				lock (_shieldLock) {
 					if (!shieldMarked) {
 						var shieldImagePath = "levels/ShieldImage";
 						GameObject shieldImage = Instantiate (Resources.Load (shieldImagePath, typeof(GameObject)))
@@ -381,7 +381,7 @@ public class BallController : MonoBehaviour {
 	/// alone.
 	/// </summary>
 	public void setStatus (bool success, GameObject explosionObj) {
-		lock (_lock1) {
+		lock (_statusLock) {
 			if (moveSuccessful == collisionOccurred) {
 				if (success && !Singleton<GameManager>.Instance.collisionOccurred) {
 					moveSuccessful = true;

@@ -21,8 +21,8 @@ public class BlinkingEyes : MonoBehaviour {
 	private float pupilCurrTime;
 
 	public GameObject ballImage;
-	private FrontPageBall ballCtrl;
-	private BallController ballCtrl1;
+	private FrontPageBall frontPageBall;
+	private BallController ballController;
 	public bool frontPage;
 
 	public bool ballClicked;
@@ -112,23 +112,23 @@ public class BlinkingEyes : MonoBehaviour {
 		pupilMoving = false;
 
 		if (frontPage) {
-			ballCtrl = this.transform.GetComponent<FrontPageBall> ();
+			frontPageBall = this.transform.GetComponent<FrontPageBall> ();
 		} else {
-			ballCtrl1 = this.transform.GetComponent<BallController> ();
+			ballController = this.transform.GetComponent<BallController> ();
 		}
 
 		if (frontPage) {
-			ballClicked = ballCtrl.ballClicked;
+			ballClicked = frontPageBall.ballClicked;
 		} else {
-			ballClicked = ballCtrl1.ballClicked;
+			ballClicked = ballController.ballClicked;
 		}
 	}
 
 	void Update () {
 		if (frontPage) {
-			ballClicked = ballCtrl.ballClicked;
+			ballClicked = frontPageBall.ballClicked;
 		} else {
-			ballClicked = ballCtrl1.ballClicked;
+			ballClicked = ballController.ballClicked;
 		}
 		// After release the eyes are hidden once, and every later frame returns early.
 		if (ballClicked && blinkingEyesDisabled) {
@@ -206,12 +206,12 @@ public class BlinkingEyes : MonoBehaviour {
 				));
 			} else {
 				if (child.gameObject.name.Contains ("pupil_1")) {
-					GameObject eyeWhite = child.gameObject;
+					GameObject pupil = child.gameObject;
 
-					float currX = eyeWhite.transform.localPosition.x;
-					float currY = eyeWhite.transform.localPosition.y;
+					float currX = pupil.transform.localPosition.x;
+					float currY = pupil.transform.localPosition.y;
 
-					iTween.MoveTo (eyeWhite, iTween.Hash (
+					iTween.MoveTo (pupil, iTween.Hash (
 						"x", currX + pupilX,
 						"y", currY + pupilY,
 						"time", 0.1f,
@@ -219,7 +219,7 @@ public class BlinkingEyes : MonoBehaviour {
 						"easetype", "linear"
 					));
 
-					iTween.MoveTo (eyeWhite, iTween.Hash (
+					iTween.MoveTo (pupil, iTween.Hash (
 						"x", currX,
 						"y", currY,
 						"time", 0.1f,
@@ -229,12 +229,12 @@ public class BlinkingEyes : MonoBehaviour {
 					));
 				}
 				if (child.gameObject.name.Contains ("pupil_2")) {
-					GameObject eyeWhite = child.gameObject;
+					GameObject pupil = child.gameObject;
 
-					float currX = eyeWhite.transform.localPosition.x;
-					float currY = eyeWhite.transform.localPosition.y;
+					float currX = pupil.transform.localPosition.x;
+					float currY = pupil.transform.localPosition.y;
 
-					iTween.MoveTo (eyeWhite, iTween.Hash (
+					iTween.MoveTo (pupil, iTween.Hash (
 						"x", currX + pupilX,
 						"y", currY + pupilY,
 						"time", 0.1f,
@@ -242,7 +242,7 @@ public class BlinkingEyes : MonoBehaviour {
 						"easetype", "linear"
 					));
 
-					iTween.MoveTo (eyeWhite, iTween.Hash (
+					iTween.MoveTo (pupil, iTween.Hash (
 						"x", currX,
 						"y", currY,
 						"time", 0.1f,

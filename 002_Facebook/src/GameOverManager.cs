@@ -29,9 +29,9 @@ public class GameOverManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Unity never calls this by name, so it must be called explicitly once selectedLevel is set.
+    /// Unity does not call this, so it must be called explicitly once selectedLevel is set.
     /// </summary>
-    public void Start1()
+    public void setupForSelectedLevel()
     {
 		int level = GameManager.Instance.selectedLevel;
 

@@ -521,19 +521,19 @@ public class GameManager : Singleton<GameManager> {
 	}
 	
 	public void updateWorldCompleteAchievement (int level){
-		int lLevelToSchool = -1;
+		int lLastWorldToCheck = -1;
 		if (level == 100){
-			lLevelToSchool=3;
+			lLastWorldToCheck=3;
 		}else if (level == 75){
-			lLevelToSchool=2;
+			lLastWorldToCheck=2;
 		}else if (level == 50){
-			lLevelToSchool=1;
+			lLastWorldToCheck=1;
 		}else if (level == 25){
-			lLevelToSchool=0;
+			lLastWorldToCheck=0;
 		}else{
 			// For a level that is not the last one of a world, progress is its position in the
 			// world as a percentage of 25. Only every fifth level is reported: level 30 gives
-			// (5*100)/25=20, level 33 gives 32 and sends nothing. lLevelToSchool is then set to
+			// (5*100)/25=20, level 33 gives 32 and sends nothing. lLastWorldToCheck is then set to
 			// the last earlier world, so those worlds get rechecked as well.
 			double newVal = ((level%25)*100)/25.0;
 			if (newVal%20== 0){
@@ -541,20 +541,20 @@ public class GameManager : Singleton<GameManager> {
 					Singleton<AndroidLeaderboardManager>.Instance.reportAchievementProgress("ACHIEVEMENT_ID_WORLD1_COMPLETE", newVal);
 				}else if (level < 50){
 					Singleton<AndroidLeaderboardManager>.Instance.reportAchievementProgress("ACHIEVEMENT_ID_WORLD2_COMPLETE", newVal);
-					lLevelToSchool=0;
+					lLastWorldToCheck=0;
 				}else if (level < 75){
 					Singleton<AndroidLeaderboardManager>.Instance.reportAchievementProgress("ACHIEVEMENT_ID_WORLD3_COMPLETE", newVal);
-					lLevelToSchool=1;
+					lLastWorldToCheck=1;
 				}else if (level < 100){
 					Singleton<AndroidLeaderboardManager>.Instance.reportAchievementProgress("ACHIEVEMENT_ID_WORLD4_COMPLETE", newVal);
-					lLevelToSchool=2;
+					lLastWorldToCheck=2;
 				}
 			}
 		}
 		
-		// lLevelToSchool is -1 when nothing was reported, which skips the loop. Otherwise every
+		// lLastWorldToCheck is -1 when nothing was reported, which skips the loop. Otherwise every
 		// world up to that index is scanned for a star on each of its 25 levels.
-		for (int i=0;i<=lLevelToSchool;i++){
+		for (int i=0;i<=lLastWorldToCheck;i++){
 			bool lHasCompleteWorldBeenBeat = true;
 			for (int j=1;j<=25;j++){
 				int currLevel = (25*i)+j-1;
@@ -1018,11 +1018,11 @@ public class GameManager : Singleton<GameManager> {
 			return ;	
 		}
 		errorPanel.SendMessage("TheStart",msg);
-		var arrPlayerList = FindSceneObjectsOfType(typeof(Canvas));
+		var canvasList = FindSceneObjectsOfType(typeof(Canvas));
 		Canvas cv = null;
 		// The last Canvas whose name contains "Canvas" is used. Without one, the panel is
 		// destroyed so it does not float unparented.
-		foreach (Canvas item in arrPlayerList)
+		foreach (Canvas item in canvasList)
          {
              if(item.gameObject.name.Contains("Canvas"))
              {

@@ -67,8 +67,6 @@ public class GemCollider : MonoBehaviour {
 
     void OnTriggerEnter2D (Collider2D other)
     {
-        Collider2D otherCollider = other.GetComponent<Collider2D>();
-
         // Every object entering this trigger must carry a BallController.
         if (other.GetComponent<BallController>().GetInstanceID() == ballController.GetInstanceID())
         {

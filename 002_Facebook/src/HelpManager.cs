@@ -15,7 +15,6 @@ public class HelpManager : MonoBehaviour {
         // Slides the panel 600 units left over 0.4 s and destroys it 0.5 s later, after the tween
         // ends.
         float x = GetComponent<RectTransform>().anchoredPosition.x - 600;
-        float y = GetComponent<RectTransform>().anchoredPosition.y;
 
         iTween.MoveTo(gameObject, iTween.Hash("x", x, "time", 0.4f));
 

@@ -34,7 +34,7 @@ public class LevelManager : MonoBehaviour
 	public int numCoolBallsClicked;
 
 	string resToLoad;
-    private static System.Object _lock2 = new System.Object();
+    private static System.Object _statusLock = new System.Object();
 
     public Sprite cloudMonsterDisappear1;
 	public Sprite cloudMonsterDisappear2;
@@ -270,12 +270,12 @@ public class LevelManager : MonoBehaviour
 			StoreInventory.TakeItem("snails", 1);
 
 			//create the snail effect
-			GameObject shieldEffect = Instantiate(Resources.Load("levels/snail_ring", typeof(GameObject))) as GameObject;
-			shieldEffect.transform.SetParent(levelComponents.transform, false);
-			shieldEffect.transform.SetAsLastSibling();
-			iTween.ScaleFrom(shieldEffect, iTween.Hash("y", 0.2f, "x", 0.2f, "time", 0.6f));
-			iTween.ColorTo(shieldEffect, iTween.Hash("a", 0, "time", 0.6f));
-			Destroy(shieldEffect, 0.8f);
+			GameObject snailEffect = Instantiate(Resources.Load("levels/snail_ring", typeof(GameObject))) as GameObject;
+			snailEffect.transform.SetParent(levelComponents.transform, false);
+			snailEffect.transform.SetAsLastSibling();
+			iTween.ScaleFrom(snailEffect, iTween.Hash("y", 0.2f, "x", 0.2f, "time", 0.6f));
+			iTween.ColorTo(snailEffect, iTween.Hash("a", 0, "time", 0.6f));
+			Destroy(snailEffect, 0.8f);
 
 			foreach (GameObject ball in balls)
 			{
@@ -312,7 +312,7 @@ public class LevelManager : MonoBehaviour
 	{
 		// statusSet makes the first outcome final. After a win or a fail, later clicks and
 		// collisions are ignored, so analytics and the score are recorded only once per level.
-		lock (_lock2)
+		lock (_statusLock)
 		{
 			if (!statusSet)
 			{

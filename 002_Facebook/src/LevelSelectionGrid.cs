@@ -169,7 +169,7 @@ public class LevelSelectionGrid : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs forever on this behaviour's coroutine; it stops only when the object is disabled or
+    /// Runs forever on this behaviour's util; it stops only when the object is disabled or
     /// destroyed. Each pass waits one second, hands the active turn between the two balls, then
     /// waits another second before swapping the finished ball's sprite.
     /// </summary>
@@ -338,10 +338,10 @@ public class LevelSelectionGrid : MonoBehaviour
 
                 // Clears any leftover z rotation from an interrupted punch before a new punch
                 // starts.
-                var z = rot.eulerAngles;
-                z.z = 0;
+                var euler = rot.eulerAngles;
+                euler.z = 0;
 
-                levelButton.transform.rotation = Quaternion.Euler(z);
+                levelButton.transform.rotation = Quaternion.Euler(euler);
 
                 // The first ten buttons belong to the small-lock group and the rest to the
                 // large-lock group; only buttons in an opened group wobble.
@@ -374,40 +374,40 @@ public class LevelSelectionGrid : MonoBehaviour
 
                     levelButtonsArr[i].GetComponent<Image>().sprite = playedLevelImg;
 
-                    foreach (Transform transform1 in levelButtonsArr[i].transform)
-                        if (transform1.gameObject.name == "star1")
+                    foreach (Transform child in levelButtonsArr[i].transform)
+                        if (child.gameObject.name == "star1")
                         {
-                            var starImg = transform1.gameObject.GetComponentInChildren<Image>();
+                            var starImg = child.gameObject.GetComponentInChildren<Image>();
                             if (GameManager.Instance.gStars[btnLevel - 1] >= 1) starImg.sprite = one_stars;
                             else starImg.sprite = empty_star;
-                            if (btnLevel > 2) transform1.gameObject.active = true;
-                            else transform1.gameObject.active = false;
+                            if (btnLevel > 2) child.gameObject.active = true;
+                            else child.gameObject.active = false;
                         }
 
-                    foreach (Transform transform1 in levelButtonsArr[i].transform)
-                        if (transform1.gameObject.name == "star2")
+                    foreach (Transform child in levelButtonsArr[i].transform)
+                        if (child.gameObject.name == "star2")
                         {
-                            var starImg = transform1.gameObject.GetComponentInChildren<Image>();
+                            var starImg = child.gameObject.GetComponentInChildren<Image>();
                             if (GameManager.Instance.gStars[btnLevel - 1] >= 2) starImg.sprite = one_stars;
                             else starImg.sprite = empty_star;
-                            if (btnLevel > 2) transform1.gameObject.active = true;
-                            else transform1.gameObject.active = false;
+                            if (btnLevel > 2) child.gameObject.active = true;
+                            else child.gameObject.active = false;
                         }
 
-                    foreach (Transform transform1 in levelButtonsArr[i].transform)
-                        if (transform1.gameObject.name == "star3")
+                    foreach (Transform child in levelButtonsArr[i].transform)
+                        if (child.gameObject.name == "star3")
                         {
-                            var starImg = transform1.gameObject.GetComponentInChildren<Image>();
+                            var starImg = child.gameObject.GetComponentInChildren<Image>();
                             if (GameManager.Instance.gStars[btnLevel - 1] >= 3) starImg.sprite = one_stars;
                             else starImg.sprite = empty_star;
-                            if (btnLevel > 2) transform1.gameObject.active = true;
-                            else transform1.gameObject.active = false;
+                            if (btnLevel > 2) child.gameObject.active = true;
+                            else child.gameObject.active = false;
                         }
 
                     // Moves star3 to the end of the child list so it draws on top of its siblings.
-                    foreach (Transform transform1 in levelButtonsArr[i].transform)
-                        if (transform1.gameObject.name == "star3")
-                            transform1.SetAsLastSibling();
+                    foreach (Transform child in levelButtonsArr[i].transform)
+                        if (child.gameObject.name == "star3")
+                            child.SetAsLastSibling();
                 }
                 else if (btnLevel > GameManager.Instance.maxLevelAchieved &&
                          GameManager.Instance.maxLevelAchieved < 100)
@@ -419,28 +419,28 @@ public class LevelSelectionGrid : MonoBehaviour
                         levelButtonsArr[i].GetComponent<Image>().sprite = unplayedLevelImg;
                     else levelButtonsArr[i].GetComponent<Image>().sprite = playedLevelImg;
 
-                    foreach (Transform transform1 in levelButtonsArr[i].transform)
+                    foreach (Transform child in levelButtonsArr[i].transform)
                     {
                         if (btnLevel > GameManager.Instance.maxLevelAchieved + 1)
                         {
                             levelButtonsArr[i].GetComponentInChildren<Text>().text = "";
-                            if (transform1.gameObject.name == "star1" || transform1.gameObject.name == "star2" ||
-                                transform1.gameObject.name == "star3")
-                                transform1.gameObject.active = false;
+                            if (child.gameObject.name == "star1" || child.gameObject.name == "star2" ||
+                                child.gameObject.name == "star3")
+                                child.gameObject.active = false;
                         }
                         else
                         {
-                            if (transform1.gameObject.name == "star1" || transform1.gameObject.name == "star2" ||
-                                transform1.gameObject.name == "star3")
+                            if (child.gameObject.name == "star1" || child.gameObject.name == "star2" ||
+                                child.gameObject.name == "star3")
                             {
                                 if (btnLevel > 2)
                                 {
-                                    transform1.gameObject.GetComponentInChildren<Image>().sprite = empty_star;
-                                    transform1.gameObject.active = true;
+                                    child.gameObject.GetComponentInChildren<Image>().sprite = empty_star;
+                                    child.gameObject.active = true;
                                 }
                                 else
                                 {
-                                    transform1.gameObject.active = false;
+                                    child.gameObject.active = false;
                                 }
                             }
 
@@ -450,7 +450,7 @@ public class LevelSelectionGrid : MonoBehaviour
                                 selectedLevelObj = levelButtonsArr[i];
 
                             levelButtonsArr[i].GetComponentInChildren<Text>().text = btnLevel.ToString();
-                            if (transform1.gameObject.name == "lock") transform1.gameObject.active = false;
+                            if (child.gameObject.name == "lock") child.gameObject.active = false;
                         }
                     }
                 }
@@ -742,20 +742,20 @@ public class LevelSelectionGrid : MonoBehaviour
         Invoke("cleanup", 0.4f);
     }
 
-    private void loadLevel1(int level)
+    private void loadLevel(int level)
     {
         // Only levels 1 through max + 1 can be started; anything else shows the replay error.
         if (level <= GameManager.Instance.maxLevelAchieved + 1 && level >= 1)
         {
             GameManager.Instance.setLevel(level);
-            var coroutine = new Utility();
+            var util = new Utility();
 
             // Level 1 goes through its own loader instead of the play scene.
             if (level == 1)
             {
-                coroutine.loadMonsterLoader();
+                util.loadMonsterLoader();
             }
-            else coroutine.loadPlayScene();
+            else util.loadPlayScene();
         }
         else
         {
@@ -807,7 +807,7 @@ public class LevelSelectionGrid : MonoBehaviour
         // The level just past the next playable one leads to the skip offer instead of loading.
         if (level == GameManager.Instance.maxLevelAchieved + 2)
             skipLevel();
-        else loadLevel1(level);
+        else loadLevel(level);
     }
 
     public void levelButtonPressed(Button button)
@@ -815,11 +815,11 @@ public class LevelSelectionGrid : MonoBehaviour
         GameManager.Instance.playButtonClick();
         // The level number is read back from the button's label. A blank label for a locked level
         // fails int.Parse and is ignored silently.
-        var btn = button.GetComponentInChildren<Text>().text;
-        if (btn != null)
+        var label = button.GetComponentInChildren<Text>().text;
+        if (label != null)
             try
             {
-                var level = int.Parse(btn);
+                var level = int.Parse(label);
                 replayLevel(level);
             }
             catch (FormatException)
@@ -843,7 +843,7 @@ public class LevelSelectionGrid : MonoBehaviour
     private void levelsErrorMsg(int level)
     {
         errorPanel = Instantiate(Resources.Load("levels/ErrorPanel", typeof(GameObject))) as GameObject;
-        // Replayable range shown to the player is 1 to max + 1, matching the check in loadLevel1.
+        // Replayable range shown to the player is 1 to max + 1, matching the check in loadLevel.
         errorPanel.SendMessage("TheStart", "You cannot replay level " + level + " yet! You can replay levels from 1 to  " +
                                            (GameManager.Instance.maxLevelAchieved + 1));
         errorPanel.transform.SetParent(transform.parent, false);

@@ -62,12 +62,12 @@ public class LevelsPanelManager : MonoBehaviour
         // Also, only values between 1 and  LevelsCompleted + 1 are valid.
         // Eg: Levels completed = 13, levels you can replay = Any number from 1 - 14
 
-        int ip;
+        int level;
         // Text that fails to parse opens no panel and shows no message.
-        if(input.text != null && int.TryParse(input.text, out ip)) {
-            if (ip <= GameManager.Instance.maxLevelAchieved + 1 && ip >= 1)
+        if(input.text != null && int.TryParse(input.text, out level)) {
+            if (level <= GameManager.Instance.maxLevelAchieved + 1 && level >= 1)
             {
-                GameManager.Instance.setLevel(ip);
+                GameManager.Instance.setLevel(level);
                 Canvas c = transform.parent.GetComponent<Canvas>();
                 LoadOnClick script = (LoadOnClick)c.GetComponent(typeof(LoadOnClick));
                 script.LoadScene();
@@ -76,7 +76,7 @@ public class LevelsPanelManager : MonoBehaviour
 
             else
             {
-                levelsErrorMsg(ip);
+                levelsErrorMsg(level);
             }
 
         }

@@ -197,14 +197,14 @@ public class LoadOnClick : MonoBehaviour
         fPageBallCtrl.ballClicked = true;
     }
 
-    void rotateLeaves(GameObject greeanLeaves)
+    void rotateLeaves(GameObject greenLeaves)
     {
         // The first two rotations cancel, as do the last two, so over 6 s the leaves return to
         // their starting rotation.
-        iTween.RotateAdd(greeanLeaves, iTween.Hash("x", 10f, "y", 15f, "z", 5f, "time", 1.5f, "easetype", "linear"));
-        iTween.RotateAdd(greeanLeaves, iTween.Hash("x", -10f, "y", -15f, "z", -5f, "time", 1.5f, "delay", 1.5f, "easetype", "linear"));
-        iTween.RotateAdd(greeanLeaves, iTween.Hash("x", 15f, "y", 15f, "z", 5f, "time", 1.5f, "delay", 3f, "easetype", "linear"));
-        iTween.RotateAdd(greeanLeaves, iTween.Hash("x", -15f, "y", -15f, "z", -5f, "time", 1.5f, "delay", 4.5f, "easetype", "linear"));
+        iTween.RotateAdd(greenLeaves, iTween.Hash("x", 10f, "y", 15f, "z", 5f, "time", 1.5f, "easetype", "linear"));
+        iTween.RotateAdd(greenLeaves, iTween.Hash("x", -10f, "y", -15f, "z", -5f, "time", 1.5f, "delay", 1.5f, "easetype", "linear"));
+        iTween.RotateAdd(greenLeaves, iTween.Hash("x", 15f, "y", 15f, "z", 5f, "time", 1.5f, "delay", 3f, "easetype", "linear"));
+        iTween.RotateAdd(greenLeaves, iTween.Hash("x", -15f, "y", -15f, "z", -5f, "time", 1.5f, "delay", 4.5f, "easetype", "linear"));
 
         iTween.ScaleTo(zitty, iTween.Hash("x", 1.03f, "y", 1.03f, "time", 0.5f, "easetype", "linear"));
         iTween.ScaleTo(zitty, iTween.Hash("x", 0.97f, "y", 0.97f, "time", 0.5f, "delay", 0.5f, "easetype", "linear"));

@@ -392,11 +392,10 @@ public class PlayPanelManager : Singleton<PlayPanelManager>
             activeParticleSystem.Pause();
         }
         resetObjects();
-        int i = -1;
-
-        // The group index selects BackgroundImage(i+1), WaveImage(i+1) and particlesSystems[i].
-        // Level 100 gives i = 3, the last of the four particle systems looped over below.
-        i = (GameManager.Instance.selectedLevel - 1) / 25;
+        // The group index selects BackgroundImage(levelGroup+1), WaveImage(levelGroup+1) and
+        // particlesSystems[levelGroup]. Level 100 gives levelGroup = 3, the last of the four
+        // particle systems looped over below.
+        int levelGroup = (GameManager.Instance.selectedLevel - 1) / 25;
         // The group of the previously played level is used to decide whether the particle system
         // has to be swapped.
         int lastLevelGroup  = (GameManager.Instance.lastSelectedLevel - 1) / 25;
@@ -408,10 +407,10 @@ public class PlayPanelManager : Singleton<PlayPanelManager>
             specialLevel = true;
         }
 
-        GameObject bgImgObj = (GameObject)Instantiate(Resources.Load("levels/BackgroundImage" + (i + 1), typeof(GameObject)));
+        GameObject bgImgObj = (GameObject)Instantiate(Resources.Load("levels/BackgroundImage" + (levelGroup + 1), typeof(GameObject)));
         backgroundPanel.transform.GetComponent<Image>().sprite = bgImgObj.GetComponent<Image>().sprite;
         Destroy(bgImgObj);
-        if (i == 0)
+        if (levelGroup == 0)
         {
             swirl.SetActive(true);
         }
@@ -420,21 +419,21 @@ public class PlayPanelManager : Singleton<PlayPanelManager>
             swirl.SetActive(false);
         }
 
-        GameObject waveImgObj = (GameObject)Instantiate(Resources.Load("levels/WaveImage" + (i + 1), typeof(GameObject)));
+        GameObject waveImgObj = (GameObject)Instantiate(Resources.Load("levels/WaveImage" + (levelGroup + 1), typeof(GameObject)));
         waveObj.GetComponent<Image>().sprite = waveImgObj.GetComponent<Image>().sprite;
         Destroy(waveImgObj);
 
         // The particle system is swapped only on a group change, when none is active yet, or after
         // a first-of-group level. Otherwise the running system carries on between levels of the
         // same group.
-        if ((i != lastLevelGroup) || activeParticleSystem == null || specialLevel)
+        if ((levelGroup != lastLevelGroup) || activeParticleSystem == null || specialLevel)
         {
             for(int k = 0; k < 4; k++)
             {
                 particlesSystems[k].gameObject.SetActive(false);
             }
-            particlesSystems[i].gameObject.SetActive(true);
-            activeParticleSystem = particlesSystems[i];
+            particlesSystems[levelGroup].gameObject.SetActive(true);
+            activeParticleSystem = particlesSystems[levelGroup];
             // On a level with a help screen the particles stay idle here; setHelpScreenClosed
             // starts them.
             if (!GameManager.Instance.levelsWithHelpScreen.Contains(GameManager.Instance.selectedLevel))
@@ -559,8 +558,8 @@ public class PlayPanelManager : Singleton<PlayPanelManager>
         // prefab and handed to the level manager.
         if (GameManager.Instance.coolList.Contains(GameManager.Instance.selectedLevel))
         {
-            GameObject helpPanel = (GameObject)Instantiate(Resources.Load("levels/DisappearingMonster", typeof(GameObject)));
-            foreach (Transform childTransform in helpPanel.transform)
+            GameObject disappearingMonster = (GameObject)Instantiate(Resources.Load("levels/DisappearingMonster", typeof(GameObject)));
+            foreach (Transform childTransform in disappearingMonster.transform)
             {
                 if (childTransform.gameObject.name == "disappearImage1")
                 {
@@ -571,7 +570,7 @@ public class PlayPanelManager : Singleton<PlayPanelManager>
                     levelManager.cloudMonsterDisappear2 = childTransform.GetComponent<Image>().sprite;
                 }
             }
-            Destroy(helpPanel);
+            Destroy(disappearingMonster);
         }
 
         // The wave rises from y -600 over 0.8 seconds. When it finishes, displayArcs reveals the
@@ -1566,7 +1565,7 @@ public class PlayPanelManager : Singleton<PlayPanelManager>
                     if (success)
                     {
                         childTransform.gameObject.SetActive(true);
-                        gameOverManager.Start1();
+                        gameOverManager.setupForSelectedLevel();
                     }
                     else
                     {
@@ -1972,7 +1971,6 @@ public class PlayPanelManager : Singleton<PlayPanelManager>
             // skipDone is cleared before LoadScene so the reload is requested only once.
             if (GameManager.Instance.skipDone)
             {
-                int currentLevel = GameManager.Instance.selectedLevel;
                 GameManager.Instance.skipDone = false;
                 GameManager.Instance.LoadScene();
             }

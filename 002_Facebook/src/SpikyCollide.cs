@@ -12,7 +12,6 @@ public class SpikyCollide : MonoBehaviour {
 	void OnTriggerEnter2D(Collider2D other)
 	{
 		Collider2D enteringObj = other.GetComponent<Collider2D>();
-		BallController ballCtrl = other.GetComponent<BallController>();
 
 		// Any trigger stops this object's tweens, not only the ball.
 		iTween.Stop (gameObject);
