@@ -52,11 +52,11 @@ public class AndroidLeaderboardManager : Singleton <AndroidLeaderboardManager> {
     public void ProcessLoadedAchievements(IAchievement[] achievements)
     {
         
-        bool[] stars75 = new bool[4];
-        bool[] worldComplete = new bool[4];
+        bool[] stars75 = new bool[Constants.NO_OF_WORLDS];
+        bool[] worldComplete = new bool[Constants.NO_OF_WORLDS];
 
         //happy bubble monsters achievement and asc
-        bool[] happyBubbleMonsters = new bool[5];
+        bool[] happyBubbleMonsters = new bool[Constants.HAPPY_BUBBLE_MONSTERS_ACHIEVEMENT_CATEGORIES];
 
         //spiky beaten achievement and asc
         bool spikyBeaten = false;
@@ -274,7 +274,7 @@ public class AndroidLeaderboardManager : Singleton <AndroidLeaderboardManager> {
 		//set persistant variables
 
 
-		for(int i =0; i < 4; i++){
+		for(int i =0; i < Constants.NO_OF_WORLDS; i++){
 
 			if(stars75[i] != true){
 
@@ -293,7 +293,7 @@ public class AndroidLeaderboardManager : Singleton <AndroidLeaderboardManager> {
 		}
 
 		// Unlike the loop above, this bound is 5 to match the five happy-bubble-monster ids.
-		for(int i =0; i < 5; i++){
+		for(int i =0; i < Constants.HAPPY_BUBBLE_MONSTERS_ACHIEVEMENT_CATEGORIES; i++){
 
 			if(happyBubbleMonsters[i] != true){
 

@@ -86,7 +86,7 @@ public class GameOverManager : MonoBehaviour {
         {
             util.loadPlayScene();
         }
-        else if (levelsToBeUnlocked(toBeLevel) || (toBeLevel > 100))
+        else if (levelsToBeUnlocked(toBeLevel) || (toBeLevel > Constants.MAX_LEVELS))
         {
             // Past level 100, or on a gated level still locked, return to the map instead of
             // playing.

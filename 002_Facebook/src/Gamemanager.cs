@@ -180,31 +180,31 @@ public class GameManager : Singleton<GameManager> {
 	}
 	
 	public static void SaveAchievements(){
-		for (int j=0;j<4;j++){
+		for (int j=0;j<Constants.NO_OF_WORLDS;j++){
 			PlayerPrefs.SetInt("worldStars"+j,Singleton<GameManager>.Instance.worldStars[j]);
 		}
 		PlayerPrefs.SetInt("happyBubbleMonstersCountAch",Singleton<GameManager>.Instance.happyBubbleMonstersCountAch);
 		PlayerPrefs.SetInt("happyMagicMonstersCountAch",Singleton<GameManager>.Instance.happyMagicMonstersCountAch);
 		PlayerPrefs.SetInt("spikyBeatenCountAch",Singleton<GameManager>.Instance.spikyBeatenCountAch);
-		for (int j=0;j<4;j++){
+		for (int j=0;j<Constants.NO_OF_WORLDS;j++){
 			PlayerPrefs.SetInt("stars25ListAchVerify"+j,Singleton<GameManager>.Instance.stars25ListAchVerify[j]);
 		}
-		for (int j=0;j<4;j++){
+		for (int j=0;j<Constants.NO_OF_WORLDS;j++){
 			PlayerPrefs.SetInt("stars50ListAchVerify"+j,Singleton<GameManager>.Instance.stars50ListAchVerify[j]);
 		}
-		for (int j=0;j<4;j++){
+		for (int j=0;j<Constants.NO_OF_WORLDS;j++){
 			PlayerPrefs.SetInt("stars75ListAchVerify"+j,Singleton<GameManager>.Instance.stars75ListAchVerify[j]);
 		}
-		for (int j=0;j<4;j++){
+		for (int j=0;j<Constants.NO_OF_WORLDS;j++){
 			PlayerPrefs.SetInt("worldCompleteAchVerify"+j,Singleton<GameManager>.Instance.worldCompleteAchVerify[j]);
 		}
-		for (int j=0;j<5;j++){
+		for (int j=0;j<Constants.HAPPY_BUBBLE_MONSTERS_ACHIEVEMENT_CATEGORIES;j++){
 			PlayerPrefs.SetInt("happyBubbleMonstersCountAchVerify"+j,Singleton<GameManager>.Instance.happyBubbleMonstersCountAchVerify[j]);
 		}
-		for (int j=0;j<1;j++){
+		for (int j=0;j<Constants.HAPPY_MAGIC_MONSTERS_ACHIEVEMENT_CATEGORIES;j++){
 			PlayerPrefs.SetInt("happyMagicMonstersCountAchVerify"+j,Singleton<GameManager>.Instance.happyMagicMonstersCountAchVerify[j]);
 		}
-		for (int j=0;j<1;j++){
+		for (int j=0;j<Constants.SPIKY_BEATEN_ACHIEVEMENT_CATEGORIES;j++){
 			PlayerPrefs.SetInt("spikyBeatenCountAchVerify"+j,Singleton<GameManager>.Instance.spikyBeatenCountAchVerify[j]);
 		}
 	}
@@ -218,11 +218,11 @@ public class GameManager : Singleton<GameManager> {
 		PlayerPrefs.SetInt("maxLevelAchieved",Singleton<GameManager>.Instance.maxLevelAchieved);
 		Singleton<GameManager>.Instance.setBool("launch",Singleton<GameManager>.Instance.launch);
 		
-		for (int i = 0; i < 100;i++){
+		for (int i = 0; i < Constants.MAX_LEVELS;i++){
 			PlayerPrefs.SetInt("scores"+i,Singleton<GameManager>.Instance.gScores[i]);
 		}
 		
-		for (int i  = 0; i < 100;i++){
+		for (int i  = 0; i < Constants.MAX_LEVELS;i++){
 			PlayerPrefs.SetInt("stars"+i,Singleton<GameManager>.Instance.gStars[i]);
 		}
 		
@@ -230,10 +230,10 @@ public class GameManager : Singleton<GameManager> {
 			Singleton<GameManager>.Instance.setBool("rewardsGivenAway"+i,Singleton<GameManager>.Instance.gRewardsGivenAway[i]);
 		}
 	
-		for (int i=0;i<4;i++){
+		for (int i=0;i<Constants.NO_OF_WORLDS;i++){
 			Singleton<GameManager>.Instance.setBool("smallStarsOpened"+i,Singleton<GameManager>.Instance.smallStarsOpened[i]);	
 		}
-		for (int i=0;i<4;i++){
+		for (int i=0;i<Constants.NO_OF_WORLDS;i++){
 			Singleton<GameManager>.Instance.setBool("largeStarsOpened"+i,Singleton<GameManager>.Instance.largeStarsOpened[i]);	
 		}
 		
@@ -252,19 +252,19 @@ public class GameManager : Singleton<GameManager> {
 		// Time in seconds sets the base score: 60 seconds or more gives 2000 plus what 3000-60*50
 		// leaves. For example 20 seconds gives 2000+(3000-1000)=4000, and 60 seconds gives exactly
 		// 2000, the same as the over-60 branch, so the two branches meet without a jump.
-		if (newTime>60){
-			 sc=2000;
+		if (newTime>Constants.MAX_TIME_FOR_SCORE){
+			 sc=Constants.MAX_LEVEL_COMPLETE_SCORE;
 		}else{
-			 sc=(2000+(3000-newTime*50));
+			 sc=(Constants.MAX_LEVEL_COMPLETE_SCORE+(Constants.MAX_TIME_SCORE-newTime*50));
 		}
 
 		// One star adds nothing, two stars add 3000 and three or more add 4000. A 20-second
 		// three-star run therefore scores 4000+4000=8000.
 		if (starsTaken>1){
 			if (starsTaken>2){
-				sc+=4000;
+				sc+=Constants.MAX_THREE_STAR_SCORE;
 			}else{
-				sc+=3000;
+				sc+=Constants.MAX_TWO_STAR_SCORE;
 			}
 		}
 
@@ -599,7 +599,7 @@ public class GameManager : Singleton<GameManager> {
 			}
 		}
 				
-		if (stars >= 25 && worldNum<4){
+		if (stars >= 25 && worldNum<Constants.NO_OF_WORLDS){
 			// Worlds 1-3 are complete at 75 stars, and all of them are rescanned whenever any of
 			// them reaches 75. World 0 only needs 69.
 			if (stars >= 75 && worldNum>0){
@@ -731,13 +731,13 @@ public class GameManager : Singleton<GameManager> {
 			Singleton<GameManager>.Instance.launch = (PlayerPrefs.GetInt("launch")==1?true:false);
 		}
 		
-		for (int i = 0; i < 100;i++){
+		for (int i = 0; i < Constants.MAX_LEVELS;i++){
 			if (PlayerPrefs.HasKey("scores"+i)){
 				Singleton<GameManager>.Instance.gScores[i] = PlayerPrefs.GetInt("scores"+i);
 			}
 		}
 		
-		for (int i  = 0; i < 100;i++){
+		for (int i  = 0; i < Constants.MAX_LEVELS;i++){
 			if (PlayerPrefs.HasKey("stars"+i)){
 				Singleton<GameManager>.Instance.gStars[i] = PlayerPrefs.GetInt("stars"+i);
 			}
@@ -749,19 +749,19 @@ public class GameManager : Singleton<GameManager> {
 			}
 		}
 		
-		for (int i=0;i<4;i++){
+		for (int i=0;i<Constants.NO_OF_WORLDS;i++){
 			if (PlayerPrefs.HasKey("smallStarsOpened"+i)){
 				Singleton<GameManager>.Instance.smallStarsOpened[i] = (PlayerPrefs.GetInt("smallStarsOpened"+i)==1?true:false);
 			}
 		}
-		for (int i=0;i<4;i++){
+		for (int i=0;i<Constants.NO_OF_WORLDS;i++){
 			
 			if (PlayerPrefs.HasKey("largeStarsOpened"+i)){
 				Singleton<GameManager>.Instance.largeStarsOpened[i] = (PlayerPrefs.GetInt("largeStarsOpened"+i)==1?true:false);
 			}
 		}
 		
-		for (int j=0;j<4;j++){
+		for (int j=0;j<Constants.NO_OF_WORLDS;j++){
 			if (PlayerPrefs.HasKey("worldStars"+j)){
 				Singleton<GameManager>.Instance.worldStars[j] = PlayerPrefs.GetInt("worldStars"+j);
 			}
@@ -775,37 +775,37 @@ public class GameManager : Singleton<GameManager> {
 		if (PlayerPrefs.HasKey("happyMagicMonstersCountAch")){
 			Singleton<GameManager>.Instance.happyMagicMonstersCountAch = PlayerPrefs.GetInt("happyMagicMonstersCountAch");
 		}
-		for (int j=0;j<4;j++){
+		for (int j=0;j<Constants.NO_OF_WORLDS;j++){
 			if (PlayerPrefs.HasKey("stars25ListAchVerify"+j)){
 				Singleton<GameManager>.Instance.stars25ListAchVerify[j] = PlayerPrefs.GetInt("stars25ListAchVerify"+j);
 			}
 		}
-		for (int j=0;j<4;j++){
+		for (int j=0;j<Constants.NO_OF_WORLDS;j++){
 			if (PlayerPrefs.HasKey("stars50ListAchVerify"+j)){
 				Singleton<GameManager>.Instance.stars50ListAchVerify[j] = PlayerPrefs.GetInt("stars50ListAchVerify"+j);
 			}
 		}
-		for (int j=0;j<4;j++){
+		for (int j=0;j<Constants.NO_OF_WORLDS;j++){
 			if (PlayerPrefs.HasKey("stars75ListAchVerify"+j)){
 				Singleton<GameManager>.Instance.stars75ListAchVerify[j] = PlayerPrefs.GetInt("stars75ListAchVerify"+j);
 			}
 		}
-		for (int j=0;j<4;j++){
+		for (int j=0;j<Constants.NO_OF_WORLDS;j++){
 			if (PlayerPrefs.HasKey("worldCompleteAchVerify"+j)){
 				Singleton<GameManager>.Instance.worldCompleteAchVerify[j] = PlayerPrefs.GetInt("worldCompleteAchVerify"+j);
 			}
 		}
-		for (int j=0;j<5;j++){
+		for (int j=0;j<Constants.HAPPY_BUBBLE_MONSTERS_ACHIEVEMENT_CATEGORIES;j++){
 			if (PlayerPrefs.HasKey("happyBubbleMonstersCountAchVerify"+j)){
 				Singleton<GameManager>.Instance.happyBubbleMonstersCountAchVerify[j] = PlayerPrefs.GetInt("happyBubbleMonstersCountAchVerify"+j);
 			}
 		}
-		for (int j=0;j<1;j++){
+		for (int j=0;j<Constants.HAPPY_MAGIC_MONSTERS_ACHIEVEMENT_CATEGORIES;j++){
 			if (PlayerPrefs.HasKey("happyMagicMonstersCountAchVerify"+j)){
 				Singleton<GameManager>.Instance.happyMagicMonstersCountAchVerify[j] = PlayerPrefs.GetInt("happyMagicMonstersCountAchVerify"+j);
 			}
 		}
-		for (int j=0;j<1;j++){
+		for (int j=0;j<Constants.SPIKY_BEATEN_ACHIEVEMENT_CATEGORIES;j++){
 			if (PlayerPrefs.HasKey("spikyBeatenCountAchVerify"+j)){
 				Singleton<GameManager>.Instance.spikyBeatenCountAchVerify[j] = PlayerPrefs.GetInt("spikyBeatenCountAchVerify"+j);
 			}
@@ -822,7 +822,7 @@ public class GameManager : Singleton<GameManager> {
 	
 	public int getTotalScore(){
 		int totalScore = 0;
-		for (int i=0;i<100;i++){
+		for (int i=0;i<Constants.MAX_LEVELS;i++){
 			totalScore += gScores[i];
 		}
 		return totalScore;
@@ -1098,19 +1098,19 @@ public class GameManager : Singleton<GameManager> {
 		gLevelPanel = null;
 		initializeClickSound();
 		
-		worldNames = new string[4];
+		worldNames = new string[Constants.NO_OF_WORLDS];
 		worldNames[0] = "Blue Reef";
 		worldNames[1] = "Glazed Slopes";
 		worldNames[2] = "Hill Grove";
 		worldNames[3] = "Celestial Spell";
 		
-		smallStarsOpened = new bool[4];
-		for (int i=0;i<4;i++){
+		smallStarsOpened = new bool[Constants.NO_OF_WORLDS];
+		for (int i=0;i<Constants.NO_OF_WORLDS;i++){
 			smallStarsOpened[i]=false;
 		}
 		
-		largeStarsOpened = new bool[4];
-		for (int i=0;i<4;i++){
+		largeStarsOpened = new bool[Constants.NO_OF_WORLDS];
+		for (int i=0;i<Constants.NO_OF_WORLDS;i++){
 			largeStarsOpened[i]=false;
 		}
 		// World 0 always starts unlocked. The other worlds open at the star totals below: small
@@ -1118,13 +1118,13 @@ public class GameManager : Singleton<GameManager> {
 		smallStarsOpened[0]=true;
 		largeStarsOpened[0]=true;
 		
-		smallLevelUnlockStarsRequired = new int[4];
+		smallLevelUnlockStarsRequired = new int[Constants.NO_OF_WORLDS];
 		smallLevelUnlockStarsRequired[0]=0;
 		smallLevelUnlockStarsRequired[1]=25;
 		smallLevelUnlockStarsRequired[2]=70;
 		smallLevelUnlockStarsRequired[3]=115;
 		
-		largeLevelUnlockStarsRequired = new int[4];
+		largeLevelUnlockStarsRequired = new int[Constants.NO_OF_WORLDS];
 		largeLevelUnlockStarsRequired[0]=0;
 		largeLevelUnlockStarsRequired[1]=45;
 		largeLevelUnlockStarsRequired[2]=90;
@@ -1132,46 +1132,46 @@ public class GameManager : Singleton<GameManager> {
 		
 		// The arrays are sized for exactly 100 levels and 4 worlds. Save, Load and the achievement
 		// code all index them with those fixed counts.
-		gScores = new int[100];
-		for (int i = 0; i < 100;i++){
+		gScores = new int[Constants.MAX_LEVELS];
+		for (int i = 0; i < Constants.MAX_LEVELS;i++){
 			gScores[i] = 0;
 		}
-		gStars = new int[100];
-		for (int i = 0; i < 100;i++){
+		gStars = new int[Constants.MAX_LEVELS];
+		for (int i = 0; i < Constants.MAX_LEVELS;i++){
 			gStars[i] = 0;
 		}
 		
-		worldStars = new int[4];
-		for (int i = 0; i < 4;i++){
+		worldStars = new int[Constants.NO_OF_WORLDS];
+		for (int i = 0; i < Constants.NO_OF_WORLDS;i++){
 			worldStars[i] = 0;
 		}
-		stars25ListAchVerify = new int[4];
-		for (int i = 0; i < 4;i++){
+		stars25ListAchVerify = new int[Constants.NO_OF_WORLDS];
+		for (int i = 0; i < Constants.NO_OF_WORLDS;i++){
 			stars25ListAchVerify[i] = 0;
 		}
 		
-		stars50ListAchVerify = new int[4];
-		for (int i = 0; i < 4;i++){
+		stars50ListAchVerify = new int[Constants.NO_OF_WORLDS];
+		for (int i = 0; i < Constants.NO_OF_WORLDS;i++){
 			stars50ListAchVerify[i] = 0;
 		}
-		stars75ListAchVerify = new int[4];
-		for (int i = 0; i < 4;i++){
+		stars75ListAchVerify = new int[Constants.NO_OF_WORLDS];
+		for (int i = 0; i < Constants.NO_OF_WORLDS;i++){
 			stars75ListAchVerify[i] = 0;
 		}
-		worldCompleteAchVerify = new int[4];
-		for (int i = 0; i < 4;i++){
+		worldCompleteAchVerify = new int[Constants.NO_OF_WORLDS];
+		for (int i = 0; i < Constants.NO_OF_WORLDS;i++){
 			worldCompleteAchVerify[i] = 0;
 		}
-		happyBubbleMonstersCountAchVerify = new int[5];
-		for (int i = 0; i < 5;i++){
+		happyBubbleMonstersCountAchVerify = new int[Constants.HAPPY_BUBBLE_MONSTERS_ACHIEVEMENT_CATEGORIES];
+		for (int i = 0; i < Constants.HAPPY_BUBBLE_MONSTERS_ACHIEVEMENT_CATEGORIES;i++){
 			happyBubbleMonstersCountAchVerify[i] = 0;
 		}
-		happyMagicMonstersCountAchVerify = new int[1];
-		for (int i = 0; i < 1;i++){
+		happyMagicMonstersCountAchVerify = new int[Constants.HAPPY_MAGIC_MONSTERS_ACHIEVEMENT_CATEGORIES];
+		for (int i = 0; i < Constants.HAPPY_MAGIC_MONSTERS_ACHIEVEMENT_CATEGORIES;i++){
 			happyMagicMonstersCountAchVerify[i] = 0;
 		}
-		spikyBeatenCountAchVerify = new int[1];
-		for (int i = 0; i < 1;i++){
+		spikyBeatenCountAchVerify = new int[Constants.SPIKY_BEATEN_ACHIEVEMENT_CATEGORIES];
+		for (int i = 0; i < Constants.SPIKY_BEATEN_ACHIEVEMENT_CATEGORIES;i++){
 			spikyBeatenCountAchVerify[i] = 0;
 		}
 		
@@ -1298,7 +1298,7 @@ public class GameManager : Singleton<GameManager> {
 			}
 		}
 		// Levels past 100 wrap back to 1.
-		if (level <= 100) {
+		if (level <= Constants.MAX_LEVELS) {
 			Singleton<GameManager>.Instance.selectedLevel = level;
 		}else{
 			Singleton<GameManager>.Instance.selectedLevel = 1;

@@ -261,7 +261,7 @@ public class LevelSelectionGrid : MonoBehaviour
 
         // Only pages 1 to 4 have world data; every per-world array below is indexed with
         // levelPageNum - 1, so valid indexes are 0 to 3.
-        if (levelPageNum <= 4)
+        if (levelPageNum <= Constants.NO_OF_WORLDS)
         {
             // A lock left shaking on the previous page is stopped and its rotation eased back to
             // zero before the new page decides whether to shake it again.
@@ -284,7 +284,7 @@ public class LevelSelectionGrid : MonoBehaviour
 
             // Hides all four worlds' names and particles first so only the current page's set
             // stays visible.
-            for (var j = 0; j < 4; j++)
+            for (var j = 0; j < Constants.NO_OF_WORLDS; j++)
             {
                 worldNames[j].SetActive(false);
                 particlesSystems[j].gameObject.SetActive(false);
@@ -410,7 +410,7 @@ public class LevelSelectionGrid : MonoBehaviour
                             child.SetAsLastSibling();
                 }
                 else if (btnLevel > GameManager.Instance.maxLevelAchieved &&
-                         GameManager.Instance.maxLevelAchieved < 100)
+                         GameManager.Instance.maxLevelAchieved < Constants.MAX_LEVELS)
                 {
                     // Of the levels past the highest reached, only the next one (max + 1) shows
                     // the played look and its number; everything beyond shows the unplayed look
@@ -493,7 +493,7 @@ public class LevelSelectionGrid : MonoBehaviour
             totalStars = 0;
             // Total is the sum across all four worlds, not just the current page, so stars from
             // any world count toward every unlock.
-            for (var i = 0; i < 4; i++)
+            for (var i = 0; i < Constants.NO_OF_WORLDS; i++)
                 totalStars = totalStars + GameManager.Instance.worldStars[i];
             // Page 1 never offers an unlock prompt here.
             if (levelPageNum > 1)
@@ -558,7 +558,7 @@ public class LevelSelectionGrid : MonoBehaviour
             // text.
             for (var i = 0; i < levelButtonsArr.Length; i++) levelButtonsArr[i].SetActive(false);
 
-            for (var i = 0; i < 4; i++) worldNames[i].SetActive(false);
+            for (var i = 0; i < Constants.NO_OF_WORLDS; i++) worldNames[i].SetActive(false);
 
             starsAchieved.SetActive(false);
             moreLevelsText.SetActive(true);
@@ -584,7 +584,7 @@ public class LevelSelectionGrid : MonoBehaviour
 
         // Stops the nextPageInd loop that an earlier page started, before this page starts its own.
         iTween.Stop(nextPageInd);
-        if (levelPageNum <= 4)
+        if (levelPageNum <= Constants.NO_OF_WORLDS)
         {
             // The star count shown uses totalStars from the world branch above.
             worldStars.text = totalStars.ToString();

@@ -27,9 +27,9 @@ public class OscilloData
         maxLevelAchieved = 1;
         sampleIAPGiven   = false;
         // Fixed 100 slots, matching the 100-level limit that GameOverManager checks.
-        scores           = new int[100];
+        scores           = new int[Constants.MAX_LEVELS];
 
-        for (int i = 0; i < 100; i++)
+        for (int i = 0; i < Constants.MAX_LEVELS; i++)
         {
             scores[i] = 0;
         }

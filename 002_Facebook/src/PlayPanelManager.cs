@@ -428,7 +428,7 @@ public class PlayPanelManager : Singleton<PlayPanelManager>
         // same group.
         if ((levelGroup != lastLevelGroup) || activeParticleSystem == null || specialLevel)
         {
-            for(int k = 0; k < 4; k++)
+            for(int k = 0; k < Constants.NO_OF_WORLDS; k++)
             {
                 particlesSystems[k].gameObject.SetActive(false);
             }
@@ -459,7 +459,7 @@ public class PlayPanelManager : Singleton<PlayPanelManager>
 
         // Once maxLevelAchieved is 100, skip is dimmed to alpha 150 and its Button is disabled.
         // The same check appears in resetLevelPanel so the state survives a shield reset.
-        if (GameManager.Instance.maxLevelAchieved == 100 && skip.activeSelf)
+        if (GameManager.Instance.maxLevelAchieved == Constants.MAX_LEVELS && skip.activeSelf)
         {
             skip.GetComponent<Image>().color = new Color32(255, 255, 255, 150);
             skip.GetComponent<Button>().enabled = false;
@@ -2030,7 +2030,7 @@ public class PlayPanelManager : Singleton<PlayPanelManager>
             skip.active = true;
         }
 
-        if (GameManager.Instance.maxLevelAchieved == 100 && skip.activeSelf)
+        if (GameManager.Instance.maxLevelAchieved == Constants.MAX_LEVELS && skip.activeSelf)
         {
             skip.GetComponent<Image>().color = new Color32(255, 255, 255, 150);
             skip.GetComponent<Button>().enabled = false;
