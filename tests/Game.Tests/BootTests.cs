@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1 (start) and 20 (progress across a restart), and the GameManager rules they rest on.
+// The start and progress across a restart, and the GameManager rules they rest on.
 public class BootTests
 {
     [Fact]

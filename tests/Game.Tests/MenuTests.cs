@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 2 to 6: the intro, the main menu, settings, the level map and the levels panel, each from
-// its scene root, and the rules they rest on.
+// The intro, the main menu, settings, the level map and the levels panel, each from its scene
+// root, and the rules they rest on.
 public class MenuTests
 {
     [Fact]

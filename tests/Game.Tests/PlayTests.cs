@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 7 to 12: a level played from the PLAYSCENE root, and the rules that play rests on.
+// A level played from the PLAYSCENE root, and the rules that play rests on.
 public class PlayTests
 {
     [Fact]

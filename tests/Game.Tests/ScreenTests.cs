@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 19: the decorative and effect scripts, each on an object made with what it reads.
+// The decorative and effect scripts, each on an object made with what it reads.
 public class ScreenTests
 {
     static float Signed(float degrees) => degrees > 180f ? degrees - 360f : degrees;

@@ -5,8 +5,8 @@ using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using Xunit;
 
-// Jobs 16 to 18: achievements and leaderboard, the review prompt and the Facebook example menus,
-// and the rules they rest on.
+// Achievements and leaderboard, the review prompt and the Facebook example menus, and the rules
+// they rest on.
 public class ServiceTests
 {
     static AndroidLeaderboardManager Achievements => AndroidLeaderboardManager.Instance;

@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 13 to 15: the shop from the SHOPPINGSCENE root, the store's events and economy, and ads;
-// and the rules they rest on.
+// The shop from the SHOPPINGSCENE root, the store's events and economy, and ads; and the rules
+// they rest on.
 public class ShopTests
 {
     static PurchasePanelManager OpenShop(int coins)
