@@ -169,7 +169,7 @@ public class LevelSelectionGrid : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs forever on this behaviour's util; it stops only when the object is disabled or
+    /// Runs forever on this behaviour's coroutine; it stops only when the object is disabled or
     /// destroyed. Each pass waits one second, hands the active turn between the two balls, then
     /// waits another second before swapping the finished ball's sprite.
     /// </summary>
